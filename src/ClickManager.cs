@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Tells a double click from a single one: a click counts as double when it comes within
+/// doubleClickMaxTime of game time after the previous click.
+/// </summary>
+public class ClickManager
+{
+	private float doubleClickMaxTime = 0.3f;
+	private float lastClickTime = float.NegativeInfinity;
+
+	/// <summary>
+	/// Called in the frame where the button goes down; records this click for the next call.
+	/// </summary>
+	public bool DoubleClick()
+	{
+		bool isDouble = Time.time - lastClickTime <= doubleClickMaxTime;
+		lastClickTime = Time.time;
+		return isDouble;
+	}
+}

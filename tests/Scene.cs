@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds scenes in code the way the editor would lay them out, and plays the player's input
+/// through the engine stand-in's frame loop.
+/// </summary>
+public static class Scene
+{
+	public static GameObject player, cam, torch, pointer;
+
+	/// <summary>A fresh world and fresh static state of every game script, as a new start.</summary>
+	public static void New()
+	{
+		Engine.Reset();
+		Debug.exceptions.Clear();
+		GvrController.AppButtonDown = GvrController.IsTouching = GvrController.TouchUp = false;
+		if (initial == null)
+			initial = typeof(Consts).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var f in initial) f.Key.SetValue(null, f.Value);
+	}
+
+	static System.Collections.Generic.Dictionary<FieldInfo, object> initial;
+
+	public static GameObject Obj(string name, float x = 0, float y = 0, float z = 0, string tag = null, GameObject parent = null, bool box = false)
+	{
+		var o = new GameObject(name);
+		if (tag != null) o.tag = tag;
+		if (parent != null) o.transform.SetParent(parent.transform);
+		o.transform.position = new Vector3(x, y, z);
+		if (box) o.AddComponent<BoxCollider>();
+		return o;
+	}
+
+	public static T Add<T>(string name, float x = 0, float y = 0, float z = 0, string tag = null) where T : Component, new() =>
+		Obj(name, x, y, z, tag).AddComponent<T>();
+
+	/// <summary>A trigger plane the player can walk into.</summary>
+	public static GameObject Plane(string tag, float x, float y = 0, float z = 0, string name = "plane")
+	{
+		GameObject p = Obj(name, x, y, z, tag, box: true);
+		p.GetComponent<BoxCollider>().isTrigger = true;
+		return p;
+	}
+
+	/// <summary>The player rig of the levels: player with collider and footsteps, camera, torch, pointer.</summary>
+	public static PlayerController Rig(float x = 0, float y = 0, float z = 0)
+	{
+		player = Obj("player", x, y, z, Consts.playerTag, box: true);
+		player.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+		var pc = player.AddComponent<PlayerController>();
+		pc.walkAudio = Obj("walkAudio", parent: player).AddComponent<AudioSource>();
+		cam = Obj("Main Camera", x, y, z, "MainCamera", player);
+		cam.AddComponent<Camera>();
+		var cc = cam.AddComponent<CameraController>();
+		torch = Obj("torch", x, y, z, Consts.torchTag, cam);
+		cc.torch = torch.AddComponent<Light>();
+		Obj("torchAudio", parent: player).AddComponent<AudioSource>();
+		cc.pointerSetter = Obj("pointerSetter", x, y, z, parent: cam);
+		cc.pointer = pointer = Obj("pointer", parent: cc.pointerSetter);
+		return pc;
+	}
+
+	/// <summary>The opening scene's player and camera.</summary>
+	public static PlayerControllerMenu MenuRig(float x = 0, float y = 0, float z = 0)
+	{
+		player = Obj("player", x, y, z);
+		cam = Obj("Main Camera", x, y, z, "MainCamera", player);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<CameraControllerMenu>();
+		return player.AddComponent<PlayerControllerMenu>();
+	}
+
+	public static void Frames(int n = 1)
+	{
+		for (int i = 0; i < n; i++) Engine.Frame();
+	}
+
+	public static void Run(float seconds) => Engine.Run(seconds);
+
+	/// <summary>Turns the head (the main camera) towards a point.</summary>
+	public static void Look(GameObject target) => Look(target.transform.position);
+	public static void Look(Vector3 point) => cam.transform.forward = point - cam.transform.position;
+
+	/// <summary>Key or button held for one frame, then released.</summary>
+	public static void Press(string key)
+	{
+		Input.Set(key, true);
+		Frames();
+		Input.Set(key, false);
+		Frames();
+	}
+
+	public static void Tap() => Press("mouse0");
+
+	public static void DoubleClick()
+	{
+		Tap();
+		Tap();
+	}
+
+	/// <summary>Mouse button 0 held for the given seconds, then released.</summary>
+	public static void Hold(float seconds)
+	{
+		Input.Set("mouse0", true);
+		Run(seconds);
+		Input.Set("mouse0", false);
+		Frames();
+	}
+
+	/// <summary>The player walks into the object (its collider), one frame.</summary>
+	public static void Enter(GameObject plane)
+	{
+		player.transform.position = plane.transform.position;
+		Frames();
+	}
+
+	public static float Angle(GameObject o, int axis) => o.transform.localEulerAngles[axis];
+
+	/// <summary>Runs frames until the condition holds, failing after the given seconds.</summary>
+	public static void Until(Func<bool> condition, float seconds = 30)
+	{
+		for (float t = 0; !condition(); t += 1f / 60)
+		{
+			Assert.True(t < seconds, "condition not reached in time");
+			Frames();
+		}
+	}
+}
