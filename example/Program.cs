@@ -11,7 +11,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-static class Program
+public static class Program
 {
 	static GameObject Obj(string name, Vector3 pos, GameObject parent = null)
 	{
@@ -28,9 +28,9 @@ static class Program
 		return o;
 	}
 
-	static void Main()
+	/// <summary>Builds the opening scene with its scripts; the tests play it too.</summary>
+	public static MainLV0Menu BuildScene()
 	{
-		Engine.Reset();
 		GameObject world = Obj("scene", Vector3.zero);
 		// The camera looks along +z from the origin; the instructions stand in front of it.
 		GameObject player = Obj("player", Vector3.zero, world);
@@ -55,6 +55,13 @@ static class Program
 		menu.runningLight = Obj("runningLight", new Vector3(2, 1, 4), world).AddComponent<Light>();
 		menu.madonnaLight = Obj("madonnaLight", new Vector3(0, 2, 6), world).AddComponent<Light>();
 		menu.textLight = Obj("textLight", new Vector3(0, 1, 3), world).AddComponent<Light>();
+		return menu;
+	}
+
+	static void Main()
+	{
+		Engine.Reset();
+		MainLV0Menu menu = BuildScene();
 
 		var lines = new BlockingCollection<string>();
 		new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); }) { IsBackground = true }.Start();
