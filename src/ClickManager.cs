@@ -10,12 +10,13 @@ public class ClickManager
 	private float lastClickTime = float.NegativeInfinity;
 
 	/// <summary>
-	/// Called in the frame where the button goes down; records this click for the next call.
+	/// Called in the frame where the button goes down. A click that completes a double click is
+	/// used up, so a third quick click starts a new pair.
 	/// </summary>
 	public bool DoubleClick()
 	{
 		bool isDouble = Time.time - lastClickTime <= doubleClickMaxTime;
-		lastClickTime = Time.time;
+		lastClickTime = isDouble ? float.NegativeInfinity : Time.time;
 		return isDouble;
 	}
 }
