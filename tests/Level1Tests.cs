@@ -8,14 +8,6 @@ public class Level1Tests
 {
 	public Level1Tests() => New();
 
-	/// <summary>A lid or door whose forward points up, as imported models stand.</summary>
-	public static GameObject Lid(string name, float x, float y, float z, GameObject parent = null)
-	{
-		GameObject d = Obj(name, x, y, z, parent: parent);
-		d.transform.localEulerAngles = new Vector3(270, 0, 0);
-		return d;
-	}
-
 	static ElectricityPanelScript Panel()
 	{
 		GameObject p = Obj("panel", 0, 0, 1.5f, Consts.electricityPanelTag, box: true);
@@ -40,9 +32,7 @@ public class Level1Tests
 
 	static void ClickAndWait(GameObject target, float seconds)
 	{
-		Look(target);
-		Frames();
-		DoubleClick();
+		Click(target);
 		Run(seconds);
 	}
 

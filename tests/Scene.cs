@@ -42,6 +42,61 @@ public static class Scene
 	public static T Add<T>(string name, float x = 0, float y = 0, float z = 0, string tag = null) where T : Component, new() =>
 		Obj(name, x, y, z, tag).AddComponent<T>();
 
+	/// <summary>
+	/// Gives each public object, light, sound, material and particle field of a script that the
+	/// test left empty a fresh one named after the field, as the editor's scene would hold it.
+	/// Objects carry a renderer with three material slots.
+	/// </summary>
+	public static T Fill<T>(T script) where T : Component
+	{
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.GetValue(script) == null))
+		{
+			if (f.FieldType == typeof(GameObject))
+			{
+				GameObject o = Obj(f.Name);
+				o.AddComponent<MeshRenderer>().materials = new[] { new Material(), new Material(), new Material() };
+				f.SetValue(script, o);
+			}
+			else if (f.FieldType == typeof(Material)) f.SetValue(script, new Material { name = f.Name });
+			else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(script, Obj(f.Name).AddComponent(f.FieldType));
+		}
+		return script;
+	}
+
+	/// <summary>A lid or door whose forward points up, as imported models stand, so turning it about its forward changes its local y angle.</summary>
+	public static GameObject Lid(string name, float x, float y, float z, GameObject parent = null)
+	{
+		GameObject d = Obj(name, x, y, z, parent: parent);
+		d.transform.localEulerAngles = new Vector3(270, 0, 0);
+		return d;
+	}
+
+	/// <summary>A clickable object in front of the rig at the origin.</summary>
+	public static GameObject Clickable(string name, string tag) => Obj(name, 0, 0, 1.5f, tag, box: true);
+
+	/// <summary>The player looks at the object and double clicks.</summary>
+	public static void Click(GameObject target)
+	{
+		Look(target);
+		Frames();
+		DoubleClick();
+	}
+
+	/// <summary>The player walks through planes that count toward the final until n are counted.</summary>
+	public static void CountEffects(int n)
+	{
+		Vector3 back = player.transform.position;
+		for (int i = 0; i < n; i++)
+		{
+			GameObject room = Obj("kitchenRoom" + i, 100 + 5 * i);
+			Plane(Consts.effectPlaneKitchenFallsTag, 100 + 5 * i).transform.SetParent(room.transform);
+			Frames();
+			Enter(room);
+		}
+		player.transform.position = back;
+		Frames();
+	}
+
 	/// <summary>A trigger plane the player can walk into.</summary>
 	public static GameObject Plane(string tag, float x, float y = 0, float z = 0, string name = "plane")
 	{
