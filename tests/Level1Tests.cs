@@ -71,9 +71,10 @@ public class Level1Tests
 		Assert.Equal(new[] { "THADLevel2" }, SceneManager.requested);
 		Run(0.2f);
 		Assert.True(Consts.torchActive && PlayerController.torchAudio.isPlaying);
-		Assert.False(m.rec1Audio.isPlaying);
-		Run(2.1f);
 		Assert.True(m.rec1Audio.isPlaying);
+		Assert.Equal(0, m.rec1Audio.time);
+		Run(2.1f);
+		Assert.True(m.rec1Audio.time > 0);
 		Assert.False(Consts.canMovePlayer || Consts.canSwitchTorch || Consts.allowClickAction);
 		Run(4);
 		Assert.True(Consts.canMovePlayer && Consts.canSwitchTorch && Consts.allowClickAction);

@@ -188,4 +188,298 @@ public class ObjectsTests
 		Assert.Same(diary, Consts.diaryChildOfObject);
 		Assert.False(c.GetComponent<Collider>().enabled);
 	}
+
+	/// <summary>Jobs 34 and 36: a container opens to its angle on a click and closes back to its limit on the next.</summary>
+	[Theory]
+	[InlineData("cabinetDouble0", 1, 245, 250, 0, 5)]
+	[InlineData("box0", 0, 40, 45, 276, 281)]
+	public void AngleContainerOpensToItsLimitAndClosesUntagged(string kind, int axis, float openMin, float openMax, float closedMin, float closedMax)
+	{
+		Rig();
+		GameObject c = Clickable(kind, Consts.cabinetDouble0Tag), door;
+		if (kind == "box0")
+		{
+			var b = c.AddComponent<Box0Script>();
+			door = b.boxDoorR = Obj("lidR", 0.2f, 0.5f, 1.5f);
+			door.transform.localEulerAngles = new Vector3(285, 180, 180);
+			Fill(b);
+		}
+		else
+		{
+			var d = c.AddComponent<CabinetDouble0Script>();
+			door = d.cabinetDoorUpR = Lid("doorR", 0.5f, 0, 1);
+			d.cabinetDoorUpL = Lid("doorL", -0.5f, 0, 1);
+			Fill(d);
+		}
+		Frames();
+		Click(c);
+		Run(3);
+		Assert.InRange(Angle(door, axis), openMin, openMax);
+		Click(c);
+		Run(3);
+		Assert.InRange(Angle(door, axis), closedMin, closedMax);
+		Assert.Equal(Consts.untagged, c.tag);
+	}
+
+	[Fact]
+	public void Door2OpensOnClickAndSlamsShutForGoodWhenWindowBreaks()
+	{
+		Rig();
+		var d = Fill(Clickable("door2", Consts.door0Tag).AddComponent<Door2Script>());
+		d.door2door = Lid("door2door", 0.5f, 0, 1);
+		GameObject window = Plane(Consts.effectPlaneWindowBrokenTag, 5);
+		Frames();
+		Click(d.gameObject);
+		Run(5.1f);
+		Assert.InRange(Angle(d.door2door, 1), 205, 215);
+		Assert.Equal(Consts.untagged, d.door2door.tag);
+		Enter(window);
+		Run(1);
+		Assert.True(d.closingAudio.isPlaying);
+		Assert.Equal(0, Angle(d.door2door, 1), 1);
+		player.transform.position = Vector3.zero;
+		Click(d.gameObject);
+		Run(1);
+		Assert.Equal(0, Angle(d.door2door, 1), 1);
+	}
+
+	/// <summary>The player steps into the bats door's trigger and looks at its collider: the door falls.</summary>
+	static Door3Script BatsDoorFalls()
+	{
+		var d = Fill(Obj("door3", 3, 0, 0, box: true).AddComponent<Door3Script>());
+		d.GetComponent<Collider>().isTrigger = true;
+		d.observableCollider = Obj("batsCollider", 3, 0, -3, box: true).GetComponent<Collider>();
+		Frames();
+		Enter(d.gameObject);
+		Assert.Equal(Consts.door0Tag, d.tag);
+		Look(d.observableCollider.gameObject);
+		Frames();
+		return d;
+	}
+
+	[Fact]
+	public void Door3FallsWhenItsColliderIsSeenFromInside()
+	{
+		Rig();
+		Door3Script d = BatsDoorFalls();
+		Assert.False(d.observableCollider.gameObject.activeSelf);
+		Assert.Equal(new Vector3(-0.4f, 0, 0), d.GetComponent<Rigidbody>().velocity);
+		Assert.True(Consts.doorBatsFallen && d.blastingBatsAudio.isPlaying);
+		Assert.Equal(1, Consts.numActivatedEffectsForFinal);
+		Assert.Equal(Consts.untagged, d.tag);
+	}
+
+	[Fact]
+	public void BatsFlyWithTorchForcedOnThenAreDestroyed()
+	{
+		Rig();
+		GameObject bats = Obj("bats");
+		for (int i = 0; i < 3; i++)
+		{
+			Animation a = Obj("bat" + i, parent: bats).AddComponent<Animation>();
+			a.AddClip("batFlying1", 2);
+			a.AddClip("bat" + i + "Movement", 2);
+		}
+		bats.AddComponent<BatsEffectScript>();
+		Frames();
+		Assert.False(bats.transform.GetChild(0).gameObject.activeSelf);
+		BatsDoorFalls();
+		Frames();
+		Assert.True(Consts.torchActive && bats.transform.GetChild(2).gameObject.activeSelf);
+		Assert.False(Consts.canSwitchTorch);
+		Run(0.85f);
+		foreach (Transform bat in bats.transform)
+			Assert.True(bat.GetComponent<Animation>().IsPlaying("batFlying1"));
+		Frames();
+		Assert.True(bats.transform.GetChild(1).GetComponent<Animation>().IsPlaying("bat1Movement"));
+		Run(1.1f);
+		Assert.Equal(0, bats.transform.childCount);
+		Assert.True(Consts.canSwitchTorch);
+	}
+
+	[Fact]
+	public void MorgueDoorSwingsOpenWhenPlaneEntered()
+	{
+		Rig();
+		var m = Fill(Add<MorgueScript>("morgue"));
+		m.morgueDoor = Lid("morgueDoor", 3, 0, 0);
+		GameObject plane = Plane(Consts.effectPlaneMorgueOpensTag, -5);
+		Run(1);
+		Assert.Equal(0, Angle(m.morgueDoor, 1));
+		Enter(plane);
+		Assert.True(m.openingAudio.isPlaying);
+		Run(5);
+		Assert.InRange(Angle(m.morgueDoor, 1), 318, 320);
+	}
+
+	[Fact]
+	public void OvenBlastsWhenSeenAfterPlaneThenFireSinksAndTorchReturns()
+	{
+		Rig();
+		var o = Fill(Clickable("oven", Consts.oven0Tag).AddComponent<OvenFireScript>());
+		GameObject plane = Plane(Consts.effectPlaneOvenFireTag, -5);
+		Frames();
+		DoubleClick();
+		Assert.True(Consts.torchActive);
+		Assert.False(o.fire.gameObject.activeSelf);
+		Enter(plane);
+		player.transform.position = Vector3.zero;
+		Look(o.gameObject);
+		Frames();
+		Assert.Equal(new Vector3(4, 0.5f, 0), o.ovenDoor.GetComponent<Rigidbody>().velocity);
+		Assert.True(o.fire.gameObject.activeSelf && o.doorBlastingAudio.isPlaying);
+		Assert.False(Consts.torchActive || Consts.canSwitchTorch);
+		Run(9);
+		Assert.True(o.fire != null);
+		Run(1.1f);
+		Assert.True(o.fire == null);
+		Assert.False(Consts.torchActive);
+		Run(1.1f);
+		Assert.True(Consts.torchActive && Consts.canSwitchTorch);
+	}
+
+	[Fact]
+	public void TelevisionFlickersForItsTimeThenGoesOff()
+	{
+		Rig();
+		var tv = Fill(Obj("tv").AddComponent<TelevisionScript>());
+		tv.gameObject.AddComponent<MeshRenderer>();
+		tv.blackScreenTex = new Texture();
+		tv.noiseScreenTex = new Texture();
+		GameObject plane = Plane(Consts.effectPlaneTVSwitchesTag, -5);
+		Frames();
+		Enter(plane);
+		Assert.True(tv.tvAudio.isPlaying);
+		for (int i = 0; i < 2; i++, Frames())
+			Assert.Same(tv.tvLight.gameObject.activeSelf ? tv.noiseScreenTex : tv.blackScreenTex, tv.GetComponent<Renderer>().material.mainTexture);
+		bool light = tv.tvLight.gameObject.activeSelf;
+		Frames();
+		Assert.NotEqual(light, tv.tvLight.gameObject.activeSelf);
+		Run(2);
+		Assert.False(tv.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WindowPiecesFlyOutWithinTheirBounds()
+	{
+		Rig();
+		var w = Fill(Obj("window").AddComponent<WindowBrokenScript>());
+		for (int i = 0; i < 5; i++) Obj("piece" + i, parent: w.gameObject);
+		GameObject plane = Plane(Consts.effectPlaneWindowBrokenTag, -5);
+		Frames();
+		Enter(plane);
+		Frames();
+		Assert.True(w.glassBreakAudio.isPlaying);
+		for (int i = 0; i < 5; i++)
+		{
+			Rigidbody rb = w.transform.GetChild(i).GetComponent<Rigidbody>();
+			Assert.Equal(i < 3, rb != null);
+			if (rb == null) continue;
+			Assert.InRange(rb.velocity.x, 0.5f, 3);
+			Assert.InRange(rb.velocity.z, -2, 2);
+			Assert.NotNull(rb.GetComponent<BoxCollider>());
+		}
+	}
+
+	[Fact]
+	public void TarantulaCrawlsForFiveSecondsOnceSeen()
+	{
+		Rig();
+		GameObject t = Obj("tarantula", 2, 0, 2, Consts.tarantulaMovingTag, box: true);
+		t.AddComponent<Animation>().AddClip("walk", 1, loop: true);
+		t.AddComponent<TarantulaMovingScript>();
+		Run(1);
+		Assert.Equal(new Vector3(2, 0, 2), t.transform.position);
+		Look(t);
+		Frames();
+		Assert.True(t.GetComponent<Animation>().isPlaying);
+		Look(Vector3.right);
+		Run(5.1f);
+		Assert.False(t.GetComponent<Animation>().isPlaying);
+		Assert.InRange(Vector3.Distance(t.transform.position, new Vector3(2, 0, 2)), 0.45f, 0.52f);
+		Assert.InRange(Angle(t, 2), 49, 52);
+		Vector3 end = t.transform.position;
+		Run(1);
+		Assert.Equal(end, t.transform.position);
+	}
+
+	[Fact]
+	public void MovingChairSoundsWhileMovedAndPausesWhenStill()
+	{
+		Rig();
+		var c = Fill(Add<MovingChairScript>("chair", 2));
+		Frames();
+		for (int i = 0; i < 10; i++, Frames()) c.transform.position += new Vector3(0.01f, 0, 0);
+		Assert.True(c.movingChairAudio.isPlaying);
+		Run(0.15f);
+		Assert.True(c.movingChairAudio.isPlaying);
+		Run(0.1f);
+		Assert.False(c.movingChairAudio.isPlaying);
+	}
+
+	[Fact]
+	public void MorgueLampBlinksOnlyWithPlayerBelowAndFanTurns()
+	{
+		Rig(-3, -2, 0);
+		var l = Fill(Add<MorgueHospLamp2Script>("lamp"));
+		Frames();
+		Assert.True(l.spotLight.gameObject.activeSelf && l.lampAudio.isPlaying);
+		float a = l.spotLight.intensity;
+		Frames();
+		Assert.Equal(1.5f * 1, a + l.spotLight.intensity);
+		Run(2);
+		Assert.Equal(1, l.spotLight.intensity);
+		Assert.Equal(50 * Time.time, Angle(l.fan, 2), 0);
+		player.transform.position = Vector3.zero;
+		Frames();
+		Assert.False(l.spotLight.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void FireLightFlickersWithinItsBounds()
+	{
+		var f = Fill(Add<FireLightSimulatorScript>("fire"));
+		bool changed = false;
+		for (int i = 0; i < 600; i++, Frames())
+		{
+			Assert.InRange(f.fireLight.intensity, 0.93f - 0.061f, 1.05f + 0.061f);
+			Assert.InRange(f.fireLight.range, 9.8f - 0.061f, 10.2f + 0.061f);
+			changed |= f.fireLight.intensity != 1;
+		}
+		Assert.True(changed);
+	}
+
+	[Fact]
+	public void AllisonHidingSlipsAwayOnceSeenFromTheDoorway()
+	{
+		Rig();
+		GameObject a = Obj("allisonHiding", 2, 0, 2, box: true);
+		a.AddComponent<AllisonHidingScript>();
+		Look(a);
+		Run(0.3f);
+		Assert.Equal(new Vector3(2, 0, 2), a.transform.position);
+		Run(0.4f);
+		Assert.NotEqual(new Vector3(2, 0, 2), a.transform.position);
+		Run(0.6f);
+		Assert.False(a.activeSelf);
+	}
+
+	[Fact]
+	public void AllisonInTheBigRoomAppearsAfterWardrobeAndFlickersTorchWhenSeen()
+	{
+		Rig();
+		(GameObject wardrobe, _, _) = Container("wardrobe3");
+		var a = Fill(Obj("allisonBigRoom", -1.5f, 0, 0, box: true).AddComponent<AllisonInTheBigRoomScript>());
+		Frames();
+		Assert.False(a.allisonBody.activeSelf);
+		Click(wardrobe);
+		Assert.True(a.allisonBody.activeSelf);
+		Look(a.gameObject);
+		Frames();
+		bool torch = Consts.torchActive;
+		Frames();
+		Assert.NotEqual(torch, Consts.torchActive);
+		Run(0.7f);
+		Assert.False(a.gameObject.activeSelf || Consts.torchActive);
+	}
 }

@@ -215,7 +215,10 @@ namespace UnityEngine
 			{
 				o.destroyed = true;
 				if (o is GameObject go)
+				{
+					go.transform.Detach();
 					foreach (Transform t in go.GetComponentsInAll()) { t.gameObject.destroyed = true; t.gameObject.components.ForEach(c => c.destroyed = true); }
+				}
 				else if (o is Component c) c.gameObject.components.Remove(c);
 			}
 			objects.RemoveAll(o => o.destroyed);

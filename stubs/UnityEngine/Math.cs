@@ -77,6 +77,11 @@ namespace UnityEngine
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
 
+		public Quaternion normalized
+		{
+			get { float n = MathF.Sqrt(x * x + y * y + z * z + w * w); return new Quaternion(x / n, y / n, z / n, w / n); }
+		}
+
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
@@ -90,9 +95,9 @@ namespace UnityEngine
 			{
 				Vector3 r = this * Vector3.right, u = this * Vector3.up, f = this * Vector3.forward;
 				// Matrix columns are r, u, f: m12 = f.y, m10 = r.y, m11 = u.y, m02 = f.x, m22 = f.z.
-				float sx = Mathf.Clamp(-f.y, -1, 1);
-				float ex = MathF.Asin(sx), ey, ez;
-				if (MathF.Abs(sx) < 0.99999f)
+				float cx = MathF.Sqrt(r.y * r.y + u.y * u.y);
+				float ex = MathF.Atan2(-f.y, cx), ey, ez;
+				if (cx > 1e-4f)
 				{
 					ey = MathF.Atan2(f.x, f.z);
 					ez = MathF.Atan2(r.y, u.y);

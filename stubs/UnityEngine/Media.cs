@@ -13,7 +13,10 @@ namespace UnityEngine
 		float startAt;
 		public float volume = 1;
 
-		public bool isPlaying => playing && !paused && Time.time >= startAt;
+		/// <summary>True from Play or PlayDelayed until Stop or Pause, as in Unity.</summary>
+		public bool isPlaying => playing && !paused;
+		/// <summary>Seconds played: 0 while a delay set by PlayDelayed runs.</summary>
+		public float time => isPlaying && Time.time > startAt ? Time.time - startAt : 0;
 		public void Play() { playing = true; paused = false; startAt = Time.time; }
 		public void PlayDelayed(float delay) { Play(); startAt = Time.time + delay; }
 		public void Pause() { paused = true; }

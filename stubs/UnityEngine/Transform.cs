@@ -10,8 +10,15 @@ namespace UnityEngine
 		Transform parentT;
 		readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition = Vector3.zero;
-		public Quaternion localRotation = Quaternion.identity;
+		Quaternion localRot = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
+
+		/// <summary>Kept of unit length, as the engine keeps it, so repeated turns do not drift.</summary>
+		public Quaternion localRotation
+		{
+			get => localRot;
+			set { localRot = value.normalized; }
+		}
 
 		public Transform parent
 		{
@@ -30,6 +37,8 @@ namespace UnityEngine
 			position = pos;
 			rotation = rot;
 		}
+
+		internal void Detach() => parentT?.children.Remove(this);
 
 		internal void CopyFrom(Transform t, Transform newParent)
 		{
