@@ -73,10 +73,11 @@ namespace UnityEngine
 		internal static void CheckTriggers()
 		{
 			List<Collider> all = Colliders();
+			Bounds[] boxes = all.Select(c => c.bounds).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
-					if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject && all[i].bounds.Intersects(all[j].bounds))
+					if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject && boxes[i].Intersects(boxes[j]))
 						now.Add((all[i], all[j]));
 			foreach (var p in now.Where(p => !overlaps.Contains(p)).ToList()) Send(p, "OnTriggerEnter");
 			foreach (var p in overlaps.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live).ToList()) Send(p, "OnTriggerExit");
