@@ -137,4 +137,136 @@ public class Level2Tests
 		Assert.True(m.kitchen.GetComponent<Rigidbody>() == null && Consts.canSwitchTorch);
 		Assert.Equal(Consts.playerSpeedInternal, PlayerController.baseVelocity);
 	}
+
+	[Fact]
+	public void WalkOnWoodPinsPlayerThenPlanksBreakAndFallUntilFinish()
+	{
+		MainLV2 m = Level(8, 0, 1);
+		GameObject walk = Plane(Consts.effectPlaneWalkOnWoodTag, 8, 0, 0.5f), breaks = Plane(Consts.effectPlaneWalkedWoodBreaksTag, 8.15f, 0, -0.5f),
+			falls = Plane(Consts.effectPlaneWalkedWoodFallsTag, 8.15f, 0, -1.5f), finish = Plane(Consts.effectPlaneWalkOnWoodFinishedTag, 8.15f, 0, -2.5f);
+		Run(9);
+		Enter(walk);
+		Frames();
+		Assert.Equal(8.15f, player.transform.position.x);
+		Assert.Equal(-20, Physics.gravity.y);
+		Assert.False(Consts.canMovePlayer);
+		Assert.True(Consts.torchActive);
+		Input.Set("mouse0", true);
+		Run(1.5f);
+		Assert.True(m.walkOnWoodAudio.isPlaying && m.woodCrackAudio.isPlaying);
+		Assert.Equal(new Vector3(-0.02107104f, -0.2149484f, 0), m.woodFallsR.transform.localPosition);
+		Assert.Equal(282.12f, m.woodFallsL.transform.eulerAngles.x, 1);
+		Assert.True(player.GetComponent<Rigidbody>().useGravity);
+		Until(() => m.woodFallsL.GetComponent<Rigidbody>() != null, 2);
+		Assert.True(m.woodFallsAudio.isPlaying);
+		Assert.False(m.walkOnWoodAudio.isPlaying);
+		Until(() => Consts.canMovePlayer, 2);
+		Input.Set("mouse0", false);
+		Assert.Equal(-9.81f, Physics.gravity.y);
+		Assert.True(Consts.canSwitchTorch);
+		Assert.False(finish.GetComponent<BoxCollider>().isTrigger);
+	}
+
+	[Fact]
+	public void AllisonRotatesNeckInFiveSecondTimeline()
+	{
+		MainLV2 m = Level(10, 0, 10);
+		GameObject plane = Plane(Consts.effectPlaneAllisonRotatesNeckTag, 15, 0, 10);
+		Run(9);
+		float ambient = Consts.ambientLightIntensity;
+		Enter(plane);
+		Frames();
+		Assert.True(m.allisonScream.GetComponent<Animation>().IsPlaying("ruota_collo") && m.allisonRotNeckFirstAudio.isPlaying);
+		Assert.True(m.allisonLightTop.gameObject.activeSelf);
+		Assert.False(Consts.canMovePlayer || Consts.torchActive);
+		Run(3.5f);
+		Assert.Equal(0, RenderSettings.ambientIntensity);
+		Run(0.4f);
+		Assert.Equal(ambient, RenderSettings.ambientIntensity);
+		Assert.True(m.allisonRotNeckScreamAudio.isPlaying);
+		Assert.InRange(Vector3.Distance(m.allison.transform.position, cam.transform.position), 1.4f, 1.7f);
+		Assert.Equal(cam.transform.forward, m.allison.transform.forward);
+		Run(0.4f);
+		Assert.Equal(0, RenderSettings.ambientIntensity);
+		Run(0.8f);
+		Assert.Equal(ambient, RenderSettings.ambientIntensity);
+		Assert.False(m.allison.activeSelf);
+		Assert.True(Consts.canMovePlayer);
+		Assert.False(Consts.torchActive);
+		Run(2.1f);
+		Assert.True(Consts.torchActive);
+		Assert.Equal(1, Consts.numActivatedEffectsForFinal);
+	}
+
+	[Fact]
+	public void WheelchairRollsDownCorridorWithLightsIntoLiftwell()
+	{
+		MainLV2 m = Level(0, 0, 5);
+		GameObject plane = Plane(Consts.effectPlaneCloseToOpenLiftTag, 0, 0, 6);
+		GameObject chairPlane = Obj("chairPlane", 3, 0, 8, Consts.wheelchairPlaneColliderTag, box: true);
+		Run(9);
+		Enter(plane);
+		Frames();
+		Assert.True(m.seatedMan.activeSelf);
+		Assert.Equal(1, m.seatedManLight.intensity);
+		Assert.False(m.wheelchairLight1.gameObject.activeSelf);
+		Look(chairPlane);
+		Frames();
+		Assert.False(chairPlane.activeSelf);
+		Assert.True(m.wheelchairEffectAudio.isPlaying);
+		Assert.Equal(1, Consts.numActivatedEffectsForFinal);
+		Until(() => m.wheelchair.transform.position.z > -8.2f, 1);
+		Frames();
+		Assert.True(m.wheelchairLight2.gameObject.activeSelf);
+		Until(() => m.wheelchair.GetComponent<Rigidbody>() != null, 2);
+		Assert.Equal(new Vector3(0.2f, 0, 4), m.wheelchair.GetComponent<Rigidbody>().velocity);
+		Assert.True(m.wheelchairLight1.gameObject.activeSelf && m.wheelchair.GetComponent<BoxCollider>().enabled);
+		Assert.False(m.seatedMan.activeSelf || m.hangedMan.activeSelf || m.liftwellWaterAudio.gameObject.activeSelf);
+	}
+
+	/// <summary>The rotating chair and its trigger plane in front of the player at (10, y, 10).</summary>
+	static RotatingChairScript Chair(float y = 0)
+	{
+		GameObject chair = Obj("rotChair", 10, y, 12, Consts.rotChairTag, box: true);
+		Animation a = chair.AddComponent<Animation>();
+		a.AddClip("chairFlying", 10, loop: true);
+		a.AddClip("chairFlyingAway", 2);
+		var c = Fill(chair.AddComponent<RotatingChairScript>());
+		c.chairLight.color = new Color(1, 0.2f, 0.2f);
+		Plane(Consts.effectPlaneRotatingChairTag, 15, y, 10);
+		return c;
+	}
+
+	static void EnterChairPlaneAndLook(RotatingChairScript c)
+	{
+		Enter(GameObject.FindGameObjectWithTag(Consts.effectPlaneRotatingChairTag));
+		player.transform.position = new Vector3(10, player.transform.position.y, 10);
+		Look(c.gameObject);
+		Frames();
+	}
+
+	[Fact]
+	public void RotatingChairSpinsForTenSecondsThenFliesAwayAndSparks()
+	{
+		MainLV2 m = Level(10, 0, 10);
+		RotatingChairScript c = Chair();
+		Run(9);
+		Assert.False(c.chairLight.gameObject.activeSelf);
+		EnterChairPlaneAndLook(c);
+		Assert.True(c.chairLight.gameObject.activeSelf && c.chairAudio.isPlaying);
+		Assert.False(Consts.canMovePlayer || Consts.torchActive || c.GetComponent<Collider>().enabled);
+		Assert.True(c.GetComponent<Animation>().IsPlaying("chairFlying"));
+		Run(3);
+		Assert.True(c.chairLight.color.g > 0.9f);
+		Assert.NotEqual(0, Angle(c.gameObject, 2));
+		Run(7.1f);
+		Assert.True(Consts.stopChair);
+		Assert.Equal(new Color(1, 0.2f, 0.2f), c.chairLight.color);
+		Assert.True(c.GetComponent<Animation>().IsPlaying("chairFlyingAway"));
+		Assert.True(m.lightSparkPS.gameObject.activeSelf && Consts.canMovePlayer);
+		Run(1.1f);
+		Assert.True(m.lightSparkPS == null);
+		Run(1);
+		Assert.True(Consts.torchActive);
+	}
 }
