@@ -37,7 +37,7 @@ public class Level1Tests
 	}
 
 	/// <summary>The player opens the panel and turns the lever.</summary>
-	static ElectricityPanelScript LightsOn()
+	public static ElectricityPanelScript LightsOn()
 	{
 		ElectricityPanelScript s = Panel();
 		ClickAndWait(s.gameObject, 1.5f);

@@ -269,4 +269,152 @@ public class Level2Tests
 		Run(1);
 		Assert.True(Consts.torchActive);
 	}
+
+	/// <summary>The spiders room: a small spider grid, its door (open at 110 degrees) and its plane.</summary>
+	static (SpidersScript, DoorSpidersScript, GameObject) SpidersRoom()
+	{
+		GameObject first = Obj("firstSpider", 0, 0, 0, box: true);
+		first.GetComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.1f);
+		first.AddComponent<Animation>().AddClip("tarantula", 1, loop: true);
+		var s = Add<SpidersScript>("spiders");
+		s.firstSpider = first;
+		s.numSpidersNorth = s.numSpidersEast = s.numSpidersSouth = s.numSpidersWest = 2;
+		s.spidersRaisingLines = 3;
+		s.wallsHeightDim = new float[] { 0, 2 };
+		var d = Fill(Add<DoorSpidersScript>("doorSpiders"));
+		d.door0door = Lid("door", 1.5f, 0, -1);
+		d.door0door.transform.localEulerAngles = new Vector3(270, 110, 0);
+		return (s, d, Plane(Consts.effectPlaneSpidersRoomTag, 1.5f, 0, 1.5f));
+	}
+
+	static int LiveSpiders() =>
+		System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)").Length;
+
+	[Fact]
+	public void SpidersRoomShutsPlayerInDarkWhileSpidersClimbThenRestores()
+	{
+		MainLV2 m = Level(10, 0, 10);
+		(SpidersScript s, DoorSpidersScript d, GameObject plane) = SpidersRoom();
+		Run(9);
+		Assert.Equal(24, LiveSpiders());
+		Enter(plane);
+		Frames();
+		Assert.False(Consts.canMovePlayer || Consts.torchActive || Consts.allowClickAction || m.spidersRoomLight.gameObject.activeSelf || m.floor3.activeSelf);
+		Assert.True(m.spidersLight.gameObject.activeSelf && m.spidersRoomObjs.activeSelf && m.spidersWalkAudio.isPlaying);
+		Run(1);
+		Assert.Equal(0, Angle(d.door0door, 1), 1);
+		Run(3);
+		GameObject[] climbing = System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)" && o.activeSelf);
+		Assert.Equal(16, climbing.Length);
+		Assert.All(climbing, o => Assert.InRange(o.transform.position.y, 0, 0.6f));
+		Run(4);
+		Assert.Contains(System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)" && o.activeSelf),
+			o => o.transform.position.y >= 2 && o.transform.eulerAngles.x == 270);
+		Run(7.2f);
+		Assert.True(Consts.stopSpiders && Consts.canMovePlayer && Consts.allowClickAction && m.spidersRoomLight.gameObject.activeSelf && m.floor3.activeSelf);
+		Assert.Equal(0, LiveSpiders());
+		Run(4);
+		Assert.Equal(110, Angle(d.door0door, 1), 1);
+	}
+
+	[Fact]
+	public void BedsideSpidersDrawerOpensOnlyAfterTheSpiders()
+	{
+		Level(1.5f, 0, 0);
+		SpidersRoom();
+		var b = Fill(Obj("bedsideSpiders", 3, 0, 0, Consts.bedside0Tag, box: true).AddComponent<BedsideSpidersScript>());
+		Vector3 drawer = b.drawer.transform.position;
+		Run(9);
+		Click(b.gameObject);
+		Run(1);
+		Assert.Equal(drawer, b.drawer.transform.position);
+		Enter(GameObject.FindGameObjectWithTag(Consts.effectPlaneSpidersRoomTag));
+		Until(() => Consts.stopSpiders && Consts.allowClickAction, 17);
+		Click(b.gameObject);
+		Run(0.6f);
+		Assert.Equal(-0.3f, b.drawer.transform.position.x - drawer.x, 1);
+		Assert.True(b.openingAudio.isPlaying == false);
+		Click(b.gameObject);
+		Run(0.6f);
+		Assert.Equal(drawer, b.drawer.transform.position);
+		Assert.Equal(Consts.untagged, b.tag);
+	}
+
+	[Fact]
+	public void SomebodyKnockingHoldsPlayerUntilDoorBlastedThenCabinetDoorFalls()
+	{
+		MainLV2 m = Level(0, 0, 0);
+		var wardrobe = Fill(Obj("wardrobe2", 1.5f, 0, 0, Consts.wardrobe0Tag, box: true).AddComponent<Wardrobe2Script>());
+		GameObject knocking = Obj("knockingPlane", 0, 0, 3, Consts.effectPlaneSomebodyKnockingTag, box: true);
+		var door = Fill(Obj("door4", -1.5f, 0, 0, Consts.door0Tag, box: true).AddComponent<Door4Script>());
+		door.gameObject.AddComponent<Animation>().AddClip("knocking", 2);
+		var cabinet = Fill(Obj("cabinet2", -3, 0, 3, box: true).AddComponent<Cabinet2Script>());
+		Look(new Vector3(0, -10, 0));
+		Run(9);
+		Click(wardrobe.gameObject);
+		Run(1);
+		Assert.True(Consts.wardrobeSomebodyKnockingOpened);
+		Look(knocking);
+		Frames();
+		Assert.False(Consts.canMovePlayer || knocking.activeSelf);
+		Assert.True(Consts.torchActive && door.GetComponent<Animation>().IsPlaying("knocking"));
+		Assert.Equal(1, Consts.numActivatedEffectsForFinal);
+		Run(2.1f);
+		Assert.Equal(new Vector3(-1.5f, 0.2f, -5), door.GetComponent<Rigidbody>().velocity);
+		Assert.True(Consts.doorSomebodyKnockingBlasted && Consts.canMovePlayer);
+		Assert.Equal(new Vector3(3.581f, 4f, -5.788f), door.effectAudio.transform.position);
+		Assert.Null(cabinet.cabinetDoorDown.GetComponent<Rigidbody>());
+		Run(7);
+		Assert.Equal(new Vector3(-0.5f, 0, 0), cabinet.cabinetDoorDown.GetComponent<Rigidbody>().velocity);
+	}
+
+	[Fact]
+	public void Door4OpenedBeforeSlamsShutWhenKnockingSeen()
+	{
+		Level(0, 0, 0);
+		var door = Fill(Obj("door4", 0, 0, 1.5f, Consts.door0Tag, box: true).AddComponent<Door4Script>());
+		door.door0door = Lid("door0door", 0.5f, 0, 1.5f);
+		door.gameObject.AddComponent<Animation>().AddClip("knocking", 2);
+		var wardrobe = Fill(Obj("wardrobe2", 1.5f, 0, 0, Consts.wardrobe0Tag, box: true).AddComponent<Wardrobe2Script>());
+		GameObject knocking = Obj("knockingPlane", -3, 0, 0, Consts.effectPlaneSomebodyKnockingTag, box: true);
+		Run(9);
+		Click(door.gameObject);
+		Until(() => door.tag == Consts.untagged, 4);
+		Assert.InRange(Angle(door.door0door, 1), 240, 260);
+		Click(wardrobe.gameObject);
+		Run(1);
+		Look(knocking);
+		Frames();
+		Until(() => Angle(door.door0door, 1) < 20, 2);
+		Frames();
+		Assert.True(door.effectAudio.isPlaying && door.GetComponent<Animation>().IsPlaying("knocking"));
+	}
+
+	[Fact]
+	public void FloorLampBlinksWithLightsOnUntilTheChairBreaksIt()
+	{
+		Level(10, 0, 10);
+		Frames();
+		player.transform.position = Vector3.zero;
+		Level1Tests.LightsOn();
+		var lamp = Fill(Obj("floorLamp").AddComponent<BlinkingLightFloor2Script>());
+		lamp.gameObject.AddComponent<MeshRenderer>().materials = new[] { new Material(), new Material(), new Material() };
+		RotatingChairScript c = Chair(7);
+		player.transform.position = new Vector3(10, 7, 10);
+		int on = 0;
+		Frames();
+		for (int i = 0; i < 600; i++, Frames())
+		{
+			Assert.Same(lamp.windowLight.gameObject.activeSelf ? lamp.lightBulbOn : lamp.lightBulbOff, lamp.GetComponent<Renderer>().materials[2]);
+			if (lamp.windowLight.gameObject.activeSelf) on++;
+		}
+		Assert.InRange(on, 60, 200);
+		EnterChairPlaneAndLook(c);
+		Until(() => Consts.stopChair, 11);
+		Run(1);
+		Assert.False(lamp.windowLight.gameObject.activeSelf);
+		Assert.Same(lamp.lightBulbOff, lamp.GetComponent<Renderer>().materials[2]);
+		Run(10);
+		Assert.False(lamp.windowLight.gameObject.activeSelf);
+	}
 }
