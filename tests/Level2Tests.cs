@@ -417,4 +417,136 @@ public class Level2Tests
 		Run(10);
 		Assert.False(lamp.windowLight.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void LiftScareSlidesPlayerInAllisonScreamsWhenSeenThenFloorsSwap()
+	{
+		MainLV2 m = Level(8.8f, -2.78f, -1);
+		var e = Fill(Add<ElevatorScript>("lift", 8.8f, -2.78f, 1));
+		e.liftDoorR.transform.position = e.liftDoor_1R.transform.position = new Vector3(9.3f, -2.78f, -0.2f);
+		GameObject panel = Obj("panel", 9.8f, -2.78f, -0.5f, Consts.elevPanel_1Tag, box: true);
+		GameObject intoLift = Plane(Consts.effectPlaneIntoLiftTag, 8.8f, -2.78f, 0.5f), towards = Plane(Consts.effectPlaneAllisonMovesTowardsLiftTag, 8.8f, -2.78f, 1.5f);
+		Run(9);
+		Click(panel);
+		Run(3);
+		Enter(intoLift);
+		Frames();
+		Assert.False(Consts.canMovePlayer || Consts.allowClickAction);
+		Until(() => Consts.effectPlaneAllisonMovesTowardsLiftEntered, 2);
+		Assert.True(player.transform.position.z > 0.5f);
+		Frames();
+		Assert.Equal(new Vector3(8.8f, -2.78f, -10.5f), m.allison.transform.position);
+		Assert.True(m.allison.activeSelf && m.allisonNormal.activeSelf);
+		Run(5);
+		Assert.False(Consts.allisonMovesTowardsLift);
+		Assert.True(e.liftDoor_1R.transform.position.x > 10);
+		Look(m.allison);
+		Frames();
+		Assert.True(Consts.allisonMovesTowardsLift);
+		Frames();
+		Assert.True(m.allisonNormal.GetComponent<Animation>().IsPlaying("slow") && m.allisonGettingCloseAudio.isPlaying);
+		Until(() => m.allisonScream.activeSelf, 5);
+		Assert.Equal(new Vector3(9.124f, -2.715f, 1.392f), m.allison.transform.position);
+		Assert.Equal(0, RenderSettings.ambientIntensity);
+		Assert.False(m.elevatorLight.gameObject.activeSelf);
+		Assert.Equal(new Color(0, 0, 0, 0), m.lightBulb.color);
+		// Still looked at as she arrives, she screams at once.
+		Assert.True(m.allisonScream.GetComponent<Animation>().IsPlaying("ruota_collo") && m.allisonScreamAudio.gameObject.activeSelf);
+		Run(1.1f);
+		Assert.False(m.allison.activeSelf);
+		Assert.Equal(Consts.ambientLightIntensity, RenderSettings.ambientIntensity);
+		Assert.True(m.elevatorLight.gameObject.activeSelf && Consts.canMovePlayer && Consts.allowClickAction && m.rec5Audio.isPlaying);
+		Assert.True(m.floor3.activeSelf && m.floor2Objs.activeSelf && m.spidersRoomObjs.activeSelf);
+		Assert.True(m.floor0 == null && m.floor_1Objs == null);
+	}
+
+	[Fact]
+	public void BigFinalTakesDiaryPlaysItsTimelineAndLoadsCredits()
+	{
+		MainLV2 m = Level(0, 0, 0);
+		var c = Fill(Clickable("cabinet1", Consts.cabinet0Tag).AddComponent<Cabinet1Script>());
+		c.cabinetDoorUp = Lid("door", 0.5f, 0, 1);
+		c.diary.tag = Consts.diaryTag;
+		c.diary.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+		c.diary.transform.position = new Vector3(0, -0.4f, 1.4f);
+		c.GetComponent<BoxCollider>().size = new Vector3(1, 1, 0.5f);
+		Run(9);
+		CountEffects(6);
+		Run(2.1f);
+		Click(c.gameObject);
+		Run(1.2f);
+		Assert.True(c.diary.activeSelf);
+		Look(c.diary);
+		Frames();
+		Assert.False(c.diary.activeSelf || Consts.canMovePlayer);
+		Assert.True(m.diary.activeSelf && Consts.torchActive && m.recFinalAudio.isPlaying);
+		Assert.Equal(new Vector3(0, -0.4f, 1.4f), m.diary.transform.position);
+		Assert.True(player.GetComponent<Animation>().IsPlaying("diaryFlying"));
+		Run(3.1f);
+		Quaternion cover = m.diaryCoverTop.transform.rotation;
+		Run(2);
+		Assert.NotEqual(cover.eulerAngles, m.diaryCoverTop.transform.rotation.eulerAngles);
+		Run(2);
+		Assert.False(m.hospital.activeSelf || player.GetComponent<Rigidbody>().useGravity);
+		Assert.Equal(54, m.torchLight.spotAngle);
+		Vector3 page1 = m.diaryPage1.transform.eulerAngles;
+		Run(5);
+		Assert.NotEqual(page1, m.diaryPage1.transform.eulerAngles);
+		Run(20.5f);
+		Assert.False(m.smallAllison.activeSelf);
+		Run(1);
+		Assert.True(m.smallAllison.activeSelf && m.bigFinalAudio.isPlaying && m.smallAllison.GetComponent<Animation>().IsPlaying("slow"));
+		Assert.True(m.smallAllison.transform.Find("corpo").GetComponent<Renderer>().materials[0].color.r < 0.1f);
+		Assert.Null(SceneManager.loadedScene);
+		Until(() => SceneManager.loadedScene == "THADLevel3Credits", 10);
+		Assert.True(m.smallAllison.GetComponent<Animation>().IsPlaying("fast"));
+		Assert.Equal(0, RenderSettings.ambientIntensity);
+	}
+
+	[Fact]
+	public void SoundsFollowThePlayersPlace()
+	{
+		MainLV2 m = Level(20, 0, 20);
+		GameObject stair = Plane("Untagged", 25, 0, 20, name: Consts.firstWoodWalkAudio);
+		stair.AddComponent<AudioSource>();
+		GameObject lift = Plane(Consts.effectPlaneCloseToLiftTag, 30, 0, 20), art = Plane(Consts.effectPlaneInTheArtRoomTag, 35, 0, 20),
+			bathtub = Plane(Consts.effectPlaneVoiceInTheBathtubeTag, 40, 0, 20);
+		Run(9);
+		Enter(stair);
+		Assert.False(m.firstWoodWalkAudio.isPlaying);
+		Input.Set("mouse0", true);
+		Frames();
+		Assert.True(m.firstWoodWalkAudio.isPlaying);
+		Input.Set("mouse0", false);
+		Frames();
+		Assert.False(m.firstWoodWalkAudio.isPlaying);
+		Enter(lift);
+		Enter(art);
+		Assert.True(m.closeToLiftAudio.gameObject.activeSelf && m.inTheArtRoomAudio.gameObject.activeSelf);
+		CountEffects(4);
+		Run(2.1f);
+		Assert.True(m.rec9Audio.isPlaying);
+		CountEffects(1);
+		Assert.False(m.rec9Audio.isPlaying);
+		foreach (var (place, plays) in new[] {
+			(new Vector3(20, 7, 1), new[] { m.voiceInTheBathtubeAudio }),
+			(new Vector3(0, 4, -4), new[] { m.cellphoneAudio, m.cellphoneAudio1, m.heartBeatingAudio }),
+			(new Vector3(7, 4.8f, 0), new[] { m.cellphoneAudio, m.cellphoneAudio1, m.liftwellWaterAudio }),
+			(new Vector3(20, 0, 20), new AudioSource[0]) })
+		{
+			player.transform.position = place;
+			Frames();
+			foreach (AudioSource a in new[] { m.voiceInTheBathtubeAudio, m.cellphoneAudio, m.cellphoneAudio1, m.liftwellWaterAudio, m.heartBeatingAudio })
+				Assert.True(System.Array.IndexOf(plays, a) >= 0 == a.isPlaying, place + " " + a.name);
+		}
+		player.transform.position = new Vector3(0, 4, 0);
+		Frames();
+		Assert.Equal(0, m.cellphoneAudio.volume);
+		player.transform.position = new Vector3(0, 4, -4);
+		Frames();
+		Assert.Equal(0.05f, m.cellphoneAudio.volume);
+		Enter(bathtub);
+		Run(0.3f);
+		Assert.False(m.voiceInTheBathtubeAudio.gameObject.activeSelf);
+	}
 }
