@@ -163,6 +163,25 @@ public class ObjectsTests
 		}
 	}
 
+	[Fact]
+	public void Bedside1DrawerSlidesOutWithDiaryAndBack()
+	{
+		Rig();
+		var b = Fill(Clickable("bedside1", Consts.bedside0Tag).AddComponent<Bedside1Script>());
+		Vector3 drawer = b.drawer.transform.position, diary = b.diary.transform.position;
+		Frames();
+		Click(b.gameObject);
+		Assert.True(b.openingAudio.isPlaying);
+		Run(0.6f);
+		Assert.Equal(-0.3f, b.drawer.transform.position.x - drawer.x, 1);
+		Assert.Equal(-0.3f, b.diary.transform.position.z - diary.z, 1);
+		Assert.False(b.diary.activeSelf || b.openingAudio.isPlaying);
+		Click(b.gameObject);
+		Run(0.6f);
+		Assert.Equal(drawer, b.drawer.transform.position);
+		Assert.Equal(Consts.untagged, b.tag);
+	}
+
 	/// <summary>Jobs 29, 33, 35, 37, 38: with enough effects counted, the first container opened takes the diary.</summary>
 	[Theory]
 	[InlineData("wardrobe1")]
