@@ -133,12 +133,18 @@ public static class Scene
 		return player.AddComponent<PlayerControllerMenu>();
 	}
 
+	/// <summary>Runs frames; a script that throws fails the test.</summary>
 	public static void Frames(int n = 1)
 	{
 		for (int i = 0; i < n; i++) Engine.Frame();
+		Assert.Empty(Debug.exceptions);
 	}
 
-	public static void Run(float seconds) => Engine.Run(seconds);
+	public static void Run(float seconds)
+	{
+		Engine.Run(seconds);
+		Assert.Empty(Debug.exceptions);
+	}
 
 	/// <summary>Turns the head (the main camera) towards a point.</summary>
 	public static void Look(GameObject target) => Look(target.transform.position);
