@@ -184,7 +184,7 @@ public class Level2Tests
 		Run(0.4f);
 		Assert.Equal(ambient, RenderSettings.ambientIntensity);
 		Assert.True(m.allisonRotNeckScreamAudio.isPlaying);
-		Assert.InRange(Vector3.Distance(m.allison.transform.position, cam.transform.position), 1.4f, 1.7f);
+		Assert.InRange((m.allison.transform.position - cam.transform.position).magnitude, 1.4f, 1.7f);
 		Assert.Equal(cam.transform.forward, m.allison.transform.forward);
 		Run(0.4f);
 		Assert.Equal(0, RenderSettings.ambientIntensity);

@@ -301,16 +301,16 @@ public class ObjectsTests
 		}
 		bats.AddComponent<BatsEffectScript>();
 		Frames();
-		Assert.False(bats.transform.GetChild(0).gameObject.activeSelf);
+		Assert.False(bats.transform.Find("bat0").gameObject.activeSelf);
 		BatsDoorFalls();
 		Frames();
-		Assert.True(Consts.torchActive && bats.transform.GetChild(2).gameObject.activeSelf);
+		Assert.True(Consts.torchActive && bats.transform.Find("bat2").gameObject.activeSelf);
 		Assert.False(Consts.canSwitchTorch);
 		Run(0.85f);
 		foreach (Transform bat in bats.transform)
 			Assert.True(bat.GetComponent<Animation>().IsPlaying("batFlying1"));
 		Frames();
-		Assert.True(bats.transform.GetChild(1).GetComponent<Animation>().IsPlaying("bat1Movement"));
+		Assert.True(bats.transform.Find("bat1").GetComponent<Animation>().IsPlaying("bat1Movement"));
 		Run(1.1f);
 		Assert.Equal(0, bats.transform.childCount);
 		Assert.True(Consts.canSwitchTorch);
@@ -391,7 +391,7 @@ public class ObjectsTests
 		Assert.True(w.glassBreakAudio.isPlaying);
 		for (int i = 0; i < 5; i++)
 		{
-			Rigidbody rb = w.transform.GetChild(i).GetComponent<Rigidbody>();
+			Rigidbody rb = w.transform.Find("piece" + i).GetComponent<Rigidbody>();
 			Assert.Equal(i < 3, rb != null);
 			if (rb == null) continue;
 			Assert.InRange(rb.velocity.x, 0.5f, 3);
@@ -415,7 +415,7 @@ public class ObjectsTests
 		Look(Vector3.right);
 		Run(5.1f);
 		Assert.False(t.GetComponent<Animation>().isPlaying);
-		Assert.InRange(Vector3.Distance(t.transform.position, new Vector3(2, 0, 2)), 0.45f, 0.52f);
+		Assert.InRange((t.transform.position - new Vector3(2, 0, 2)).magnitude, 0.45f, 0.52f);
 		Assert.InRange(Angle(t, 2), 49, 52);
 		Vector3 end = t.transform.position;
 		Run(1);

@@ -79,7 +79,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		Material[] mats = { new Material() };
 		bool instanced;
 
@@ -93,19 +92,13 @@ namespace UnityEngine
 			}
 			set { mats[0] = value; instanced = true; }
 		}
-		public Material sharedMaterial { get => mats[0]; set { mats[0] = value; instanced = false; } }
 		/// <summary>A copy of the array, as Unity returns it.</summary>
 		public Material[] materials { get => (Material[])mats.Clone(); set { mats = (Material[])value.Clone(); instanced = true; } }
 	}
 
 	public class MeshRenderer : Renderer { }
 
-	public class ParticleSystem : Component
-	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-	}
+	public class ParticleSystem : Component { }
 
 	public class Mesh : Object
 	{

@@ -20,11 +20,7 @@ namespace UnityEngine
 			set { localRot = value.normalized; }
 		}
 
-		public Transform parent
-		{
-			get => parentT;
-			set { SetParent(value); }
-		}
+		public Transform parent => parentT;
 
 		/// <summary>Keeps the world position and rotation, as Unity's parent setter does.</summary>
 		public void SetParent(Transform p)
@@ -50,7 +46,6 @@ namespace UnityEngine
 		}
 
 		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 		public Transform Find(string n) => children.Find(c => c.gameObject.name == n);
 
