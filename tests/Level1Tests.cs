@@ -12,22 +12,11 @@ public class Level1Tests
 	{
 		GameObject p = Obj("panel", 0, 0, 1.5f, Consts.electricityPanelTag, box: true);
 		var s = p.AddComponent<ElectricityPanelScript>();
-		s.door1door = Obj("door1door");
-		s.door1doorWithoutNoReturn = Obj("door1doorWithoutNoReturn");
 		s.panelDoorUp = Lid("panelDoorUp", 0.2f, 0, 1.4f, p);
 		s.panelRotPoint = Obj("panelRotPoint", 0.4f, 0, 1.4f, parent: p);
 		s.lever = Obj("lever", 0, 0, 1.5f, parent: p);
 		s.leverRotPoint = Obj("leverRotPoint", 0, -0.1f, 1.5f, parent: p);
-		s.lightCylinder1 = Obj("cyl1"); s.lightCylinder2 = Obj("cyl2"); s.lightCylinder3 = Obj("cyl3"); s.lightCylinder4 = Obj("cyl4");
-		foreach (GameObject c in new[] { s.lightCylinder1, s.lightCylinder2, s.lightCylinder3, s.lightCylinder4 }) c.AddComponent<MeshRenderer>();
-		s.backDoorLight = Add<Light>("backDoorLight");
-		s.windowLight = Add<Light>("windowLight");
-		s.lightBulb = new Material();
-		s.greenColor = new Material { name = "green" };
-		s.openingAudio = Add<AudioSource>("openingAudio");
-		s.leverAudio = Add<AudioSource>("leverAudio");
-		s.electricityOnAudio = Add<AudioSource>("electricityOnAudio");
-		return s;
+		return Fill(s);
 	}
 
 	static void ClickAndWait(GameObject target, float seconds)
@@ -45,20 +34,13 @@ public class Level1Tests
 		return s;
 	}
 
-	static MainLV1 Level()
+	public static MainLV1 Level()
 	{
 		var m = Add<MainLV1>("level");
-		m.pieceOfWood1 = Obj("wood1"); m.pieceOfWood2 = Obj("wood2"); m.pieceOfWood3 = Obj("wood3");
 		m.rat0 = Obj("rat", 0, 0, -5);
 		m.rat0.AddComponent<Animation>().AddClip("ratMovement", 3);
 		m.door1 = Obj("door1", -5, 0, 0, Consts.door1Tag, box: true);
-		m.frontDoorLight = Add<Light>("frontDoorLight");
-		m.windAudio = Add<AudioSource>("windAudio");
-		m.pieceOfWoodFallsAudio = Add<AudioSource>("pieceOfWoodFallsAudio");
-		m.entranceAudio = Add<AudioSource>("entranceAudio");
-		m.rec1Audio = Add<AudioSource>("rec1Audio");
-		m.rec2Audio = Add<AudioSource>("rec2Audio");
-		return m;
+		return Fill(m);
 	}
 
 	[Fact]
@@ -158,7 +140,7 @@ public class Level1Tests
 		Assert.True(Consts.generalLightsOn && s.backDoorLight.gameObject.activeSelf && s.door1door.activeSelf);
 		Assert.False(s.door1doorWithoutNoReturn.activeSelf || Consts.torchActive || Consts.canSwitchTorch);
 		Assert.Equal((1.05f + 0.4f) / 1.05f, RenderSettings.ambientIntensity, 3);
-		Assert.Equal("green", s.lightCylinder3.GetComponent<Renderer>().material.name);
+		Assert.Same(s.greenColor, s.lightCylinder3.GetComponent<Renderer>().material);
 		Assert.Equal(Consts.untagged, s.gameObject.tag);
 		// The lever stopped about 0.75 s ago: the window light stays off from 3 s to 5 s of the
 		// cycle and flickers from 8 s to 10 s.

@@ -29,8 +29,10 @@ public class RigTests
 		Look(new Vector3(0, -10, 0));
 		Frames();
 		Assert.Null(CameraController.observedObject);
+		// Level 1's script locks clicks from its torch start at 2 s.
+		Level1Tests.Level();
+		Run(2.1f);
 		Look(box);
-		Consts.allowClickAction = false;
 		Frames();
 		Assert.False(pointer.activeSelf);
 	}
@@ -51,7 +53,8 @@ public class RigTests
 		Assert.Equal(1.5f, player.transform.position.x, 1);
 		Assert.Equal(0, player.transform.position.z, 3);
 		Assert.False(pc.walkAudio.isPlaying);
-		Consts.canMovePlayer = false;
+		// Level 1's script holds the player from its start.
+		Level1Tests.Level();
 		Hold(1);
 		Assert.Equal(1.5f, player.transform.position.x, 1);
 	}
@@ -68,7 +71,9 @@ public class RigTests
 		DoubleClick();
 		Assert.False(Consts.torchActive || torch.activeSelf);
 		Assert.Equal(1f, RenderSettings.ambientIntensity, 4);
-		Consts.canSwitchTorch = false;
+		// Level 1's script locks the torch from its start.
+		Level1Tests.Level();
+		Frames();
 		DoubleClick();
 		Assert.False(Consts.torchActive);
 	}
@@ -109,9 +114,8 @@ public class RigTests
 		Enter(level2);
 		Assert.False(Consts.effectPlaneRatMovingEntered || Consts.effectPlaneLoadLevel2Entered);
 		Assert.True(rat.activeSelf && level2.activeSelf);
-		Consts.generalLightsOn = true;
 		player.transform.position = Vector3.zero;
-		Frames();
+		Level1Tests.LightsOn();
 		Enter(rat);
 		Assert.True(Consts.effectPlaneRatMovingEntered);
 	}

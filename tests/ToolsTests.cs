@@ -11,17 +11,12 @@ public class ToolsTests
 	[Fact]
 	public void CreditsSweepFadeTextsResetAndLoadMenu()
 	{
+		// An effect counted in level 2 carries over until the credits reset it.
+		Rig();
+		CountEffects(1);
 		var c = Add<MainLV3Credits>("credits");
-		c.THADPlane = Obj("THADPlane");
-		c.developedByText = Obj("developedBy");
-		c.thankYouText = Obj("thankYou");
-		c.developedByText.AddComponent<MeshRenderer>();
-		c.thankYouText.AddComponent<MeshRenderer>();
 		c.THADLight = Add<Light>("THADLight", 5);
-		c.textLight = Add<Light>("textLight");
-		c.finalAudio = Add<AudioSource>("finalAudio");
-		c.backgroundAudio = Add<AudioSource>("backgroundAudio");
-		Consts.numActivatedEffectsForFinal = 6;
+		Fill(c);
 		Run(1);
 		Assert.True(c.THADPlane.activeSelf && c.finalAudio.isPlaying);
 		Assert.Equal(-3, c.THADLight.transform.localPosition.x, 1);

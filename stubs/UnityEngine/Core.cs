@@ -126,18 +126,18 @@ namespace UnityEngine
 	public class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal Func<bool> waiting;
+		internal bool done;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			var co = new Coroutine { owner = this };
-			co.stack.Push(routine);
+			var co = new Coroutine { owner = this, routine = routine };
 			Engine.Step(co);
-			if (co.stack.Count > 0) Engine.coroutines.Add(co);
+			if (!co.done) Engine.coroutines.Add(co);
 			return co;
 		}
 
@@ -206,7 +206,7 @@ namespace UnityEngine
 				if (!co.owner.gameObject.activeInHierarchy) { coroutines.Remove(co); continue; }
 				if (co.waiting != null && !co.waiting()) continue;
 				Step(co);
-				if (co.stack.Count == 0) coroutines.Remove(co);
+				if (co.done) coroutines.Remove(co);
 			}
 			foreach (MonoBehaviour b in Scripts()) Call(b, "LateUpdate");
 			foreach (Object o in toDestroy)
@@ -215,7 +215,7 @@ namespace UnityEngine
 				if (o is GameObject go)
 				{
 					go.transform.Detach();
-					foreach (Transform t in go.GetComponentsInAll()) { t.gameObject.destroyed = true; t.gameObject.components.ForEach(c => c.destroyed = true); }
+					foreach (Transform t in go.Descendants()) { t.gameObject.destroyed = true; t.gameObject.components.ForEach(c => c.destroyed = true); }
 				}
 				else if (o is Component c) c.gameObject.components.Remove(c);
 			}
@@ -231,11 +231,12 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - 1e-4f; t += dt) Frame(dt);
 		}
 
-		static IEnumerable<Transform> GetComponentsInAll(this GameObject go)
+		/// <summary>The object's transform and those of all its children, inactive ones included.</summary>
+		static IEnumerable<Transform> Descendants(this GameObject go)
 		{
 			yield return go.transform;
 			foreach (Transform child in go.transform)
-				foreach (Transform t in child.gameObject.GetComponentsInAll()) yield return t;
+				foreach (Transform t in child.gameObject.Descendants()) yield return t;
 		}
 
 		internal static List<MonoBehaviour> Scripts() =>
@@ -253,19 +254,14 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 		}
 
+		/// <summary>Runs the coroutine to its next yield: null waits a frame, WaitForSeconds game time, an AsyncOperation until done.</summary>
 		internal static void Step(Coroutine co)
 		{
-			while (co.stack.Count > 0)
-			{
-				IEnumerator top = co.stack.Peek();
-				if (!top.MoveNext()) { co.stack.Pop(); continue; }
-				object y = top.Current;
-				if (y is WaitForSeconds w) { float end = Time.time + w.seconds; co.waiting = () => Time.time >= end; }
-				else if (y is AsyncOperation op) co.waiting = () => op.isDone;
-				else if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
-				else co.waiting = null;
-				return;
-			}
+			if (!co.routine.MoveNext()) { co.done = true; return; }
+			object y = co.routine.Current;
+			if (y is WaitForSeconds w) { float end = Time.time + w.seconds; co.waiting = () => Time.time >= end; }
+			else if (y is AsyncOperation op) co.waiting = () => op.isDone;
+			else co.waiting = null;
 		}
 	}
 }
