@@ -297,7 +297,7 @@ public class SpidersScript : MonoBehaviour {
 
 						// Once a spider has outlived maxLife it stays hidden; creationTime is
 						// never reset, so it does not come back.
-						if(this.spidersWallNorth[i,j].isVisible && Time.time-this.spidersWallNorth[i,j].creationTime > this.maxLife){
+						if(Time.time-this.spidersWallNorth[i,j].creationTime > this.maxLife){
 
 							this.spidersWallNorth[i,j].spider.gameObject.SetActive(false);
 							this.spidersWallNorth[i,j].isVisible = false;
@@ -394,7 +394,7 @@ public class SpidersScript : MonoBehaviour {
 							this.spidersWallEast[i,j].creationTimeSet = true;
 						}
 						
-						if(this.spidersWallEast[i,j].isVisible && Time.time-this.spidersWallEast[i,j].creationTime > this.maxLife){
+						if(Time.time-this.spidersWallEast[i,j].creationTime > this.maxLife){
 							
 							this.spidersWallEast[i,j].spider.gameObject.SetActive(false);
 							this.spidersWallEast[i,j].isVisible = false;
@@ -465,7 +465,7 @@ public class SpidersScript : MonoBehaviour {
 							this.spidersWallSouth[i,j].creationTimeSet = true;
 						}
 						
-						if(this.spidersWallSouth[i,j].isVisible && Time.time-this.spidersWallSouth[i,j].creationTime > this.maxLife){
+						if(Time.time-this.spidersWallSouth[i,j].creationTime > this.maxLife){
 							
 							this.spidersWallSouth[i,j].spider.gameObject.SetActive(false);
 							this.spidersWallSouth[i,j].isVisible = false;
@@ -534,7 +534,7 @@ public class SpidersScript : MonoBehaviour {
 							this.spidersWallWest[i,j].creationTimeSet = true;
 						}
 						
-						if(this.spidersWallWest[i,j].isVisible && Time.time-this.spidersWallWest[i,j].creationTime > this.maxLife){
+						if(Time.time-this.spidersWallWest[i,j].creationTime > this.maxLife){
 							
 							this.spidersWallWest[i,j].spider.gameObject.SetActive(false);
 							this.spidersWallWest[i,j].isVisible = false;

@@ -310,7 +310,17 @@ public class Level2Tests
 		Run(4);
 		Assert.Contains(System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)" && o.activeSelf),
 			o => o.transform.position.y >= 2 && o.transform.eulerAngles.x == 270);
-		Run(7.2f);
+		Run(1.5f);
+		GameObject[] expired = System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)" && !o.activeSelf);
+		Vector3[] where = System.Array.ConvertAll(expired, o => o.transform.position);
+		Assert.Equal(16, expired.Length);
+		for (int f = 0; f < 5; f++)
+		{
+			Frames();
+			Assert.All(expired, o => Assert.False(o.activeSelf));
+			Assert.Equal(where, System.Array.ConvertAll(expired, o => o.transform.position));
+		}
+		Run(5.6f);
 		Assert.True(Consts.stopSpiders && Consts.canMovePlayer && Consts.allowClickAction && m.spidersRoomLight.gameObject.activeSelf && m.floor3.activeSelf);
 		Assert.Equal(0, LiveSpiders());
 		Run(4);
