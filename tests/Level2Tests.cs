@@ -287,8 +287,9 @@ public class Level2Tests
 		return (s, d, Plane(Consts.effectPlaneSpidersRoomTag, 1.5f, 0, 1.5f));
 	}
 
-	static int LiveSpiders() =>
-		System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)").Length;
+	/// <summary>The spider copies still in the scene that meet the condition.</summary>
+	static GameObject[] Spiders(System.Predicate<GameObject> also) =>
+		System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)" && also(o));
 
 	[Fact]
 	public void SpidersRoomShutsPlayerInDarkWhileSpidersClimbThenRestores()
@@ -296,7 +297,7 @@ public class Level2Tests
 		MainLV2 m = Level(10, 0, 10);
 		(SpidersScript s, DoorSpidersScript d, GameObject plane) = SpidersRoom();
 		Run(9);
-		Assert.Equal(24, LiveSpiders());
+		Assert.Equal(24, Spiders(o => true).Length);
 		Enter(plane);
 		Frames();
 		Assert.False(Consts.canMovePlayer || Consts.torchActive || Consts.allowClickAction || m.spidersRoomLight.gameObject.activeSelf || m.floor3.activeSelf);
@@ -304,14 +305,14 @@ public class Level2Tests
 		Run(1);
 		Assert.Equal(0, Angle(d.door0door, 1), 1);
 		Run(3);
-		GameObject[] climbing = System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)" && o.activeSelf);
+		GameObject[] climbing = Spiders(o => o.activeSelf);
 		Assert.Equal(16, climbing.Length);
 		Assert.All(climbing, o => Assert.InRange(o.transform.position.y, 0, 0.6f));
 		Run(4);
-		Assert.Contains(System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)" && o.activeSelf),
+		Assert.Contains(Spiders(o => o.activeSelf),
 			o => o.transform.position.y >= 2 && o.transform.eulerAngles.x == 270);
 		Run(1.5f);
-		GameObject[] expired = System.Array.FindAll((GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == "firstSpider(Clone)" && !o.activeSelf);
+		GameObject[] expired = Spiders(o => !o.activeSelf);
 		Vector3[] where = System.Array.ConvertAll(expired, o => o.transform.position);
 		Assert.Equal(16, expired.Length);
 		for (int f = 0; f < 5; f++)
@@ -322,7 +323,7 @@ public class Level2Tests
 		}
 		Run(5.6f);
 		Assert.True(Consts.stopSpiders && Consts.canMovePlayer && Consts.allowClickAction && m.spidersRoomLight.gameObject.activeSelf && m.floor3.activeSelf);
-		Assert.Equal(0, LiveSpiders());
+		Assert.Equal(0, Spiders(o => true).Length);
 		Run(4);
 		Assert.Equal(110, Angle(d.door0door, 1), 1);
 	}
