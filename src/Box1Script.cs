@@ -44,9 +44,10 @@ public class Box1Script : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Consts.effectPlaneAllisonInShowerEntered && !boxOk)
+        if (Consts.effectPlaneAllisonInShowerEntered && !boxOk && !bigFinalSetUp)
         {
-            // boxOk stops the tag from being put back after the close has untagged it.
+            // boxOk and bigFinalSetUp stop the tag from being put back after the close or the
+            // diary has untagged it.
             gameObject.tag = Consts.box0Tag;
         }
 

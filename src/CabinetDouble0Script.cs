@@ -67,9 +67,10 @@ public class CabinetDouble0Script : MonoBehaviour
 		cabinetDoorUpR.transform.RotateAround (rotationPointR, cabinetDoorUpR.transform.forward, cabOpenSpeed * Time.deltaTime);
 		cabinetDoorUpL.transform.RotateAround (rotationPointL, cabinetDoorUpL.transform.forward, -cabOpenSpeed * Time.deltaTime);
 
-		// Closing ends when the wrapped y angle is back in 0..250, i.e. once it has passed through
-		// 0 again.
-		if (cabinetDoorUpR.transform.localEulerAngles.y >= minOpen && cabinetDoorUpR.transform.localEulerAngles.y < maxOpen) {
+		// Closing ends once the wrapped y angle has passed through 0 again, i.e. is back in
+		// 0..110 (360 - maxOpen, the turn made while opening); the angle it starts from, just
+		// under maxOpen, lies outside that span.
+		if (cabinetDoorUpR.transform.localEulerAngles.y >= minOpen && cabinetDoorUpR.transform.localEulerAngles.y < 360f - maxOpen) {
 			cabDoorUpOpened = false;
 			cabDoorUpMoving = false;
 			// Clearing the tag removes the cabinet from the clickable list, so it only opens and

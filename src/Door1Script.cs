@@ -60,7 +60,9 @@ public class Door1Script : MonoBehaviour
         {
             Vector3 floorPos = new Vector3(door0RotPoint.transform.position.x, door0RotPoint.transform.position.y, door0RotPoint.transform.position.z);
             door0door.transform.RotateAround(floorPos, door0door.transform.forward, door0OpenSpeed * Time.deltaTime);
-            if (door0door.transform.localEulerAngles.y >= minOpen && door0door.transform.localEulerAngles.y < maxOpen)
+            // Closed once the angle has wrapped past 0 into 0..120 (360 - maxOpen, the turn made
+            // while opening); the angle it starts from, just under maxOpen, lies outside that span.
+            if (door0door.transform.localEulerAngles.y >= minOpen && door0door.transform.localEulerAngles.y < 360f - maxOpen)
             {
                 door0Opened = false;
                 door0Moving = false;

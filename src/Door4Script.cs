@@ -75,8 +75,8 @@ public class Door4Script : MonoBehaviour
             }
 
             // The animation starts once the door is shut after observation, or if it was never
-            // opened.
-            if (doorObserved && !door0Opened && !animStarted)
+            // opened; not while it is still swinging.
+            if (doorObserved && !door0Opened && !door0Moving && !animStarted)
             {
                 this.GetComponent<Animation>().Play();
                 animStarted = true;

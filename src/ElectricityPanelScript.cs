@@ -160,7 +160,9 @@ public class ElectricityPanelScript : MonoBehaviour
     {
         Vector3 floorPos = new Vector3(panelRotPoint.transform.position.x, panelRotPoint.transform.position.y, panelRotPoint.transform.position.z);
         panelDoorUp.transform.RotateAround(floorPos, panelDoorUp.transform.forward, panelOpenSpeed * Time.deltaTime);
-        if (panelDoorUp.transform.localEulerAngles.y >= minOpen && panelDoorUp.transform.localEulerAngles.y < maxOpen)
+        // Closed once the angle has wrapped past 0 into 0..130 (360 - maxOpen, the turn made while
+        // opening); the angle it starts from, just under maxOpen, lies outside that span.
+        if (panelDoorUp.transform.localEulerAngles.y >= minOpen && panelDoorUp.transform.localEulerAngles.y < 360f - maxOpen)
         {
             panelDoorUpOpened = false;
             panelDoorUpMoving = false;

@@ -17,8 +17,8 @@ public class MeshCombineScript : MonoBehaviour {
 		{
 			combine[i].mesh = meshFilters[i].sharedMesh;
 			combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
-			//if it was deactivated --> activate for combination
-			meshFilters[i].gameObject.SetActive(true);
+			//deactivate the part: the combined mesh draws it (this object is activated again below)
+			meshFilters[i].gameObject.SetActive(false);
 		}
 		
 		// A new Mesh is assigned first so the merge doesn't write into the shared asset.

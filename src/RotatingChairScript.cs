@@ -66,15 +66,15 @@ public class RotatingChairScript : MonoBehaviour {
 	void changeLightColor() {
 		if (Time.time - rotTimeStart < (rotTimeStop / 2)) { // fast rotation
 			Color newColor = chairLight.color;
-			if (newColor.g < 255) {
-				// Color channels are 0 to 1, so green climbs about 0.33 per second over the 5 s.
+			if (newColor.g < 1) {
+				// Color channels are 0 to 1: green climbs about 0.33 per second up to full.
 				newColor.g += Time.deltaTime / 3;
 			}
 			chairLight.color = newColor;
 		} else { // slowering down
 			Color newColor = chairLight.color;
-			// Green fades back down while it is above the original red component.
-			if (newColor.g > origLightColor.r) {
+			// Green fades back down while it is above its original value.
+			if (newColor.g > origLightColor.g) {
 				newColor.g -= Time.deltaTime / 3;
 			}
 			chairLight.color = newColor;

@@ -109,18 +109,19 @@ public class SpidersScript : MonoBehaviour {
 		this.prevPositions = new float[System.Math.Max(this.numSpidersNorth,System.Math.Max(this.numSpidersEast,System.Math.Max(this.numSpidersSouth,this.numSpidersWest)))+1];
 
 		// the farther apart, the better
-		this.safeHorizOffset = System.Math.Min(
+		this.safeHorizOffset = (System.Math.Min(
 											   System.Math.Abs(wallNorthSouthDim[1]-wallNorthSouthDim[0]),
 											   System.Math.Abs(wallEastWestDim[1]-wallEastWestDim[0])
-											) /
+											) - 2*this.sidesOffset) /
 											System.Math.Max(this.numSpidersNorth,
             								    System.Math.Max(this.numSpidersEast,
             								    System.Math.Max(this.numSpidersSouth,this.numSpidersWest))
             								) * 0.5f;
 
-		// Caps the requested gap at half the per-spider share of the shorter wall, e.g. walls 3
-		// wide with 10 spiders give 3/10*0.5 = 0.15, so a 0.2 request becomes 0.15 and random
-		// placement can still find room.
+		// Caps the requested gap at half the per-spider share of the shorter wall's spawn band (the
+		// wall less sidesOffset at each edge), e.g. walls 3 wide, a 0.5 wide spider and 10 spiders
+		// give (3-0.5)/10*0.5 = 0.125, so a 0.2 request becomes 0.125 and random placement can
+		// still find room.
 		if(this.safeHorizOffset < this.spidersHorizontalOffset){
             this.spidersHorizontalOffset = this.safeHorizOffset;
 		}

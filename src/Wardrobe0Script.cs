@@ -55,9 +55,11 @@ public class Wardrobe0Script : MonoBehaviour
 		Vector3 posL = new Vector3(wardrobeRotPointL.transform.position.x, wardrobeRotPointL.transform.position.y, wardrobeRotPointL.transform.position.z);
 		wardrobeDoorR.transform.RotateAround(posR, wardrobeDoorR.transform.forward, wardrobeOpenSpeed*Time.deltaTime);
 		wardrobeDoorL.transform.RotateAround(posL, wardrobeDoorL.transform.forward, (-wardrobeOpenSpeed)*Time.deltaTime);
+		// Closed once the right door's angle has wrapped past 0 into 0..110 (360 - maxOpen, the
+		// turn made while opening), not while it is still just under maxOpen.
 		// After closing, the tag becomes Consts.untagged, so the player's tag check no longer
 		// matches this wardrobe unless that tag is listed there.
-		if(wardrobeDoorR.transform.localEulerAngles.y>minOpen && wardrobeDoorR.transform.localEulerAngles.y<maxOpen)
+		if(wardrobeDoorR.transform.localEulerAngles.y>minOpen && wardrobeDoorR.transform.localEulerAngles.y<360.0f-maxOpen)
 		{
 			wardrobeDoorOpened = false;
 			wardrobeDoorMoving = false;

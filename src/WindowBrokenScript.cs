@@ -41,7 +41,7 @@ public class WindowBrokenScript : MonoBehaviour {
                 glassBreakAudio.Play();
 
                 //start at 1 because 0 is the father
-                for (int i = 1; i < windowPieces.Length - 2; i++)
+                for (int i = 1; i < windowPieces.Length; i++)
                 {
                     //add rigidbody for physics
                     Rigidbody rb = windowPieces[i].gameObject.AddComponent<Rigidbody>();

@@ -118,10 +118,15 @@ public class Level1Tests
 		Enter(level2);
 		Run(1);
 		Assert.True(d.doorOpeningAudio.isPlaying);
-		Until(() => Angle(d.door0door, 1) < 240, 11);
+		Run(10, 0.07f);
 		float open = Angle(d.door0door, 1);
+		Assert.InRange(open, 239, 239.7f);
 		Run(1);
 		Assert.Equal(open, Angle(d.door0door, 1));
+		// With the effect turned off the door closes, in frames shorter than those that opened it.
+		Consts.effectLoadLevel2 = false;
+		Run(11);
+		Assert.InRange(Angle(d.door0door, 1), 0, 0.3f);
 	}
 
 	[Fact]

@@ -296,6 +296,8 @@ public class Level2Tests
 	{
 		MainLV2 m = Level(10, 0, 10);
 		(SpidersScript s, DoorSpidersScript d, GameObject plane) = SpidersRoom();
+		// A wide spider leaves a spawn band (3 - 2.85) narrower than the requested 0.2 gap.
+		s.firstSpider.GetComponent<BoxCollider>().size = new Vector3(2.85f, 0.1f, 0.1f);
 		Run(9);
 		Assert.Equal(24, Spiders(o => true).Length);
 		Enter(plane);

@@ -232,7 +232,8 @@ public class ObjectsTests
 		}
 		Frames();
 		Click(c);
-		Run(3);
+		// Opened in coarser frames than it is closed in.
+		Run(3, 1f / 30);
 		Assert.InRange(Angle(door, axis), openMin, openMax);
 		Click(c);
 		Run(3);
@@ -392,8 +393,7 @@ public class ObjectsTests
 		for (int i = 0; i < 5; i++)
 		{
 			Rigidbody rb = w.transform.Find("piece" + i).GetComponent<Rigidbody>();
-			Assert.Equal(i < 3, rb != null);
-			if (rb == null) continue;
+			Assert.NotNull(rb);
 			Assert.InRange(rb.velocity.x, 0.5f, 3);
 			Assert.InRange(rb.velocity.z, -2, 2);
 			Assert.NotNull(rb.GetComponent<BoxCollider>());

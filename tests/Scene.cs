@@ -140,9 +140,9 @@ public static class Scene
 		Assert.Empty(Debug.exceptions);
 	}
 
-	public static void Run(float seconds)
+	public static void Run(float seconds, float dt = 1f / 60)
 	{
-		Engine.Run(seconds);
+		Engine.Run(seconds, dt);
 		Assert.Empty(Debug.exceptions);
 	}
 

@@ -79,6 +79,8 @@ public class ToolsTests
 		Mesh m = parent.GetComponent<MeshFilter>().mesh;
 		Assert.Equal(new[] { new Vector3(1, 2, 0), new Vector3(3, 2, 0), new Vector3(1, 4, 0) }, m.vertices);
 		Assert.Equal(new[] { 0, 1, 2 }, m.triangles);
+		Assert.False(child.activeSelf);
+		Assert.True(parent.activeSelf);
 	}
 
 	[Fact]
