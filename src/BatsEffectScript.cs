@@ -58,8 +58,7 @@ public class BatsEffectScript : MonoBehaviour
                 {
                     allBats[i].bat.gameObject.SetActive(true);
                     // Random start offsets so the bats do not flap in unison.
-                    float randCurrTime = Random.Range(0.0f, timeBeginFlying);
-                    allBats[i].waitForAnimTime = randCurrTime;
+                    allBats[i].waitForAnimTime = Random.Range(0.0f, timeBeginFlying);
                 }
             }
             else if (Time.time - timeStart <= timeBeginFlying && !batsSetUp)

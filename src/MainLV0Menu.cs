@@ -124,7 +124,6 @@ public class MainLV0Menu : MonoBehaviour {
                             startingGame = true;
                         }
                         Color c = Camera.main.backgroundColor;
-                        c = new Color(c.r, c.g, c.b, c.a);
                         // The indices 0 to 2 are r, g and b. They lose 1/20 per second, so a full
                         // channel of 1 would take 20 s to reach 0.
                         c[0] -= Time.deltaTime / 20;
@@ -157,7 +156,6 @@ public class MainLV0Menu : MonoBehaviour {
                         RenderSettings.ambientIntensity += fadeFactor * Time.deltaTime;
 
                         Color c = Camera.main.backgroundColor;
-                        c = new Color(c.r, c.g, c.b, c.a);
                         c[0] += Time.deltaTime / 20;
                         c[1] += Time.deltaTime / 20;
                         c[2] += Time.deltaTime / 20;

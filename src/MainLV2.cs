@@ -629,8 +629,8 @@ public class MainLV2 : MonoBehaviour {
 						woodFallsAudio.Play ();
 
 						// Rigidbodies are added so the boards drop under physics.
-						Rigidbody rbl = woodFallsL.AddComponent<Rigidbody> ();
-						Rigidbody rbr = woodFallsR.AddComponent<Rigidbody> ();
+						woodFallsL.AddComponent<Rigidbody> ();
+						woodFallsR.AddComponent<Rigidbody> ();
 
 						woodFallen = true;
 					}
@@ -913,8 +913,7 @@ public class MainLV2 : MonoBehaviour {
 
 				RenderSettings.ambientIntensity = Consts.ambientLightIntensity;
 
-				Vector3 x = Camera.main.transform.forward;
-				allison.transform.position = Camera.main.transform.position + x; //MOVEMENT
+				allison.transform.position = Camera.main.transform.position + Camera.main.transform.forward; //MOVEMENT
 				allison.transform.Translate (-1.2f * Vector3.up); //MOVEMENT
 				allison.transform.Translate (-0.2f * Vector3.forward); //MOVEMENT
 				allison.transform.forward = Camera.main.transform.forward;
@@ -1227,10 +1226,7 @@ public class MainLV2 : MonoBehaviour {
 								for (int i = 0; i < tempMaterials.Length; i++) {
 									origColors [i] = tempMaterials [i].color;
 
-									tempColor = tempMaterials [i].color;
-									tempColor = new Color (0, 0, 0, 1);
-
-									tempMaterials [i].color = tempColor;
+									tempMaterials [i].color = new Color (0, 0, 0, 1);
 								}
 
 								smallAllison.transform.Find ("corpo").GetComponent<Renderer> ().materials = tempMaterials;

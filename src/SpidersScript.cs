@@ -330,7 +330,7 @@ public class SpidersScript : MonoBehaviour {
 								// frames.
 								if(this.rigidBodyOn)
 									if(!this.spidersWallNorth[i,j].isRigidBody){
-										Rigidbody rigidBody = this.spidersWallNorth[i,j].spider.AddComponent<Rigidbody>();
+										this.spidersWallNorth[i,j].spider.AddComponent<Rigidbody>();
 										this.spidersWallNorth[i,j].isRigidBody = true;
 									}
 							}
@@ -415,7 +415,7 @@ public class SpidersScript : MonoBehaviour {
 								
 								if(this.rigidBodyOn)
 								if(!this.spidersWallEast[i,j].isRigidBody){
-									Rigidbody rigidBody = this.spidersWallEast[i,j].spider.AddComponent<Rigidbody>();
+									this.spidersWallEast[i,j].spider.AddComponent<Rigidbody>();
 									this.spidersWallEast[i,j].isRigidBody = true;
 								}
 								
@@ -486,7 +486,7 @@ public class SpidersScript : MonoBehaviour {
 								
 								if(this.rigidBodyOn)
 								if(!this.spidersWallSouth[i,j].isRigidBody){
-									Rigidbody rigidBody = this.spidersWallSouth[i,j].spider.AddComponent<Rigidbody>();
+									this.spidersWallSouth[i,j].spider.AddComponent<Rigidbody>();
 									this.spidersWallSouth[i,j].isRigidBody = true;
 								}
 							}
@@ -555,7 +555,7 @@ public class SpidersScript : MonoBehaviour {
 								
 								if(this.rigidBodyOn)
 								if(!this.spidersWallWest[i,j].isRigidBody){
-									Rigidbody rigidBody = this.spidersWallWest[i,j].spider.AddComponent<Rigidbody>();
+									this.spidersWallWest[i,j].spider.AddComponent<Rigidbody>();
 									this.spidersWallWest[i,j].isRigidBody = true;
 								}
 							}

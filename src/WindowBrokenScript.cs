@@ -60,7 +60,6 @@ public class WindowBrokenScript : MonoBehaviour {
 
     private float getNewRand(float min, float max)
     {
-        float newRand = Random.Range(min, max);
-        return newRand;
+        return Random.Range(min, max);
     }
 }
