@@ -70,7 +70,7 @@ public class CabinetDouble1Script : MonoBehaviour
 
                 // setUpDiary is cleared after the first opening, so the diary can only appear
                 // then, even if the effect count is reached later.
-                if (setUpDiary && Consts.diaryChildOfObject == null && Consts.diaryChildOfObject == null && Consts.numActivatedEffectsForFinal >= Consts.numActivatedEffectsForFinalMax && !bigFinalSetUp)
+                if (setUpDiary && Consts.diaryChildOfObject == null && Consts.numActivatedEffectsForFinal >= Consts.numActivatedEffectsForFinalMax && !bigFinalSetUp)
                 {
                     diary.gameObject.SetActive(true);
                     Consts.setDiaryHereObject = this.gameObject;

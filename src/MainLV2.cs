@@ -293,7 +293,6 @@ public class MainLV2 : MonoBehaviour {
 		if (!torchIsOn && (Time.time - torchStartTime) > torchSwitchTime) {
 			PlayerController.torchAudio.Play ();
 			PlayerController.switchTorchOnOff ();
-			torchLight.GetComponent<AudioSource> ();
 			rec3Audio.PlayDelayed(2f);
 
 			StartCoroutine(waitForWalkTorchClickSeconds(5f));
@@ -1405,7 +1404,6 @@ public class MainLV2 : MonoBehaviour {
 			lightBulb.SetColor("_Color", new Color(0, 0, 0, 0));
 			elevatorLight.gameObject.SetActive (false);
 
-			elevatorLightIsOn = false;
 			elevatorLightIsOn = false;
 		} else {
 			lightBulb.SetColor("_Color", new Color(0.8f, 0.8f, 0.8f, 1));
