@@ -345,8 +345,9 @@ public class PlayerController : MonoBehaviour
 		if(obj == null)
 			return false;
 
-		// Exactly the first 10 entries are checked, so interactiveObjects must hold at least 10.
-		for (int i = 0; i < 10; i++)
+		// Exactly the first numObjects entries are checked, so interactiveObjects must hold at
+		// least that many.
+		for (int i = 0; i < Consts.numObjects; i++)
 		{
 			if(obj.tag == Consts.interactiveObjects[i])
 				return true;

@@ -63,9 +63,9 @@ public class PlayerControllerMenu : MonoBehaviour
         {
             return false;
         }
-        // Consts.interactiveObjects needs at least 10 entries; only the first 10 tags are
-        // compared.
-        for (int i = 0; i < 10; i++)
+        // Consts.interactiveObjects needs at least numObjects entries; only the first numObjects
+        // tags are compared.
+        for (int i = 0; i < Consts.numObjects; i++)
         {
             if (obj.tag == Consts.interactiveObjects[i])
             {
