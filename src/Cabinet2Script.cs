@@ -14,7 +14,7 @@ public class Cabinet2Script : MonoBehaviour
 
     float timeMax = 9f;
 
-    bool cabDoorUpOpened = false;
+    bool cabDoorDownOpened = false;
 
     bool timeTaken = false;
 
@@ -39,9 +39,9 @@ public class Cabinet2Script : MonoBehaviour
             timeStart = Time.time;
             timeTaken = true;
         }
-        // Nine seconds later the lower door drops. cabDoorUpOpened makes this happen a single
+        // Nine seconds later the lower door drops. cabDoorDownOpened makes this happen a single
         // time.
-        if (timeTaken && (Time.time - timeStart) > timeMax && !cabDoorUpOpened)
+        if (timeTaken && (Time.time - timeStart) > timeMax && !cabDoorDownOpened)
         {
 
             openCabinet();
@@ -69,6 +69,6 @@ public class Cabinet2Script : MonoBehaviour
         rb.mass = 20f;
         rb.velocity = new Vector3(-0.5f, 0f, 0f);
         cabinetDoorDown.AddComponent<BoxCollider>();
-        cabDoorUpOpened = true;
+        cabDoorDownOpened = true;
     }
 }

@@ -14,10 +14,10 @@ public class FireLightSimulatorScript : MonoBehaviour {
     float minRange;
     float maxRange;
 
-    bool check1;
-    bool check2;
-    bool check3;
-    bool check4;
+    bool dimming;
+    bool brightening;
+    bool dimmingAgain;
+    bool brighteningToMax;
 
     float rnIntens;
     float rnRange;
@@ -29,10 +29,10 @@ public class FireLightSimulatorScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        check1 = true;
-        check2 = false;
-        check3 = false;
-        check3 = false;
+        dimming = true;
+        brightening = false;
+        dimmingAgain = false;
+        brighteningToMax = false;
 
 
         startIntens = fireLight.intensity;
@@ -63,13 +63,13 @@ public class FireLightSimulatorScript : MonoBehaviour {
             // There are four phases in order: down to a random low target, up to a random higher
             // one, down to one between the minimum and that target, then up to the maximum, and
             // repeat.
-            if (check1)
+            if (dimming)
             {
                 // A phase ends only when both intensity and range have passed their targets.
                 if (fireLight.intensity <= rnIntens  && fireLight.range <= rnRange)
                 {
-                    check1 = false;
-                    check2 = true;
+                    dimming = false;
+                    brightening = true;
                     SetRand(rnIntens, maxIntens, rnRange, maxRange);
                 }
                 else
@@ -86,12 +86,12 @@ public class FireLightSimulatorScript : MonoBehaviour {
                     }
                 }
             }
-            else if (check2)
+            else if (brightening)
             {
                 if (fireLight.intensity >= rnIntens && fireLight.range >= rnRange)
                 {
-                    check2 = false;
-                    check3 = true;
+                    brightening = false;
+                    dimmingAgain = true;
                     SetRand(minIntens, rnIntens, minRange, rnRange);
 
                 }
@@ -108,12 +108,12 @@ public class FireLightSimulatorScript : MonoBehaviour {
                 }
             }
 
-            else if (check3)
+            else if (dimmingAgain)
             {
                 if (fireLight.intensity <= rnIntens && fireLight.range <= rnRange)
                 {
-                    check3 = false;
-                    check4 = true;
+                    dimmingAgain = false;
+                    brighteningToMax = true;
 
                 }
                 else
@@ -131,12 +131,12 @@ public class FireLightSimulatorScript : MonoBehaviour {
             }
 
 
-           else if (check4)
+           else if (brighteningToMax)
             {
                 if (fireLight.intensity >= maxIntens && fireLight.range >= maxRange)
                 {
-                    check4 = false;
-                    check1 = true;
+                    brighteningToMax = false;
+                    dimming = true;
                     setRand = true;
                 }
                 else

@@ -31,8 +31,8 @@ public class MorgueScript : MonoBehaviour {
 	}
 
 	void openMorgueDoor() {
-		Vector3 axis = new Vector3 (morgueRotPoint.transform.position.x, morgueRotPoint.transform.position.y, morgueRotPoint.transform.position.z);
-		morgueDoor.transform.RotateAround (axis, morgueDoor.transform.forward, -doorOpenSpeed * Time.deltaTime);
+		Vector3 rotPoint = new Vector3 (morgueRotPoint.transform.position.x, morgueRotPoint.transform.position.y, morgueRotPoint.transform.position.z);
+		morgueDoor.transform.RotateAround (rotPoint, morgueDoor.transform.forward, -doorOpenSpeed * Time.deltaTime);
 		// The door stops on the first frame its local Y angle reads below 320 degrees after a
 		// turn.
 		if (morgueDoor.transform.localEulerAngles.y < maxOpen) {

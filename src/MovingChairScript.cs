@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MovingChairScript : MonoBehaviour {
 	public AudioSource movingChairAudio;
-	Vector3 deltaPos;
+	Vector3 prevPos;
 	float offSet = 0.002f;
 	float timeStopCounter;
 	float timeStartCounter;
@@ -11,7 +11,7 @@ public class MovingChairScript : MonoBehaviour {
 	float timeStopMax = 0.2f;
 
 	void Start () {
-		deltaPos = transform.position;
+		prevPos = transform.position;
 		movingChairAudio.Stop ();
 	}
 	void Update () {
@@ -19,7 +19,7 @@ public class MovingChairScript : MonoBehaviour {
 		if (!Consts.gamePaused) {
 			// Movement is measured per frame; a shift above 0.002 on X or Z counts as moving, so
 			// vertical motion never starts the sound.
-			if (currPos.x < deltaPos.x - offSet || currPos.x > deltaPos.x + offSet || currPos.z < deltaPos.z - offSet || currPos.z > deltaPos.z + offSet) {
+			if (currPos.x < prevPos.x - offSet || currPos.x > prevPos.x + offSet || currPos.z < prevPos.z - offSet || currPos.z > prevPos.z + offSet) {
 				timeStopTaken = false;
 				if (!timeStartTaken) {
 					timeStartCounter = Time.time;
@@ -41,6 +41,6 @@ public class MovingChairScript : MonoBehaviour {
 			}
 		}
 		// Updated even while paused, so resuming doesn't read paused motion as movement.
-		deltaPos = currPos;
+		prevPos = currPos;
 	}
 }
