@@ -127,11 +127,11 @@ public class Consts
 	public static string firstWoodWalkAudio = "firstWoodWalkAudio";
 
 	// generic tags
-	public static string untagged = "Untagged";
 	/// <summary>
 	/// Object scripts set their tag to untagged after closing, which drops them from
 	/// interactiveObjects.
 	/// </summary>
+	public static string untagged = "Untagged";
 	public static string playerTag = "playerTag";
 	public static string pointerTag = "pointerTag";
 	public static string torchTag = "torchTag";
