@@ -11,6 +11,7 @@ public class CubeMapGenerator : MonoBehaviour
 	private Camera mainCamera;
 	private Quaternion cubeMapCameraOrgiRot;
 	private bool takingCubeMap = false; 
+	private bool cubeMapStarted = false; // from c until reset, through the waits that clear takingCubeMap
 
 	private bool takingScreen = false; 
 	private bool screen1Taken = false;
@@ -32,9 +33,10 @@ public class CubeMapGenerator : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if (Input.GetKeyDown ("c") && !takingCubeMap) {
+		if (Input.GetKeyDown ("c") && !cubeMapStarted) {
 			// The 3 second delay holds takingCubeMap false, so the capture starts only after the
-			// wait.
+			// wait; cubeMapStarted keeps a second c from starting another wait meanwhile.
+			cubeMapStarted = true;
 			StartCoroutine (waitBeforeStarting (3f));
 		}
 		if (takingCubeMap) {
@@ -123,6 +125,7 @@ public class CubeMapGenerator : MonoBehaviour
 	void reset ()
 	{
 		takingCubeMap = false; 
+		cubeMapStarted = false;
 		screen1Taken = false;
 		screen2Taken = false;
 		screen3Taken = false;
