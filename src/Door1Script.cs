@@ -43,9 +43,9 @@ public class Door1Script : MonoBehaviour
 
     void openDoor()
     {
-        Vector3 floorPos = new Vector3(door0RotPoint.transform.position.x, door0RotPoint.transform.position.y, door0RotPoint.transform.position.z);
+        Vector3 rotPoint = new Vector3(door0RotPoint.transform.position.x, door0RotPoint.transform.position.y, door0RotPoint.transform.position.z);
         // Speed is in degrees per second: at 60 fps each frame turns 0.2 degrees.
-        door0door.transform.RotateAround(floorPos, door0door.transform.forward, -door0OpenSpeed * Time.deltaTime);
+        door0door.transform.RotateAround(rotPoint, door0door.transform.forward, -door0OpenSpeed * Time.deltaTime);
         // Opening lowers the local Y angle; it ends once that angle falls under maxOpen (240).
         if (door0door.transform.localEulerAngles.y < maxOpen)
         {
@@ -58,8 +58,8 @@ public class Door1Script : MonoBehaviour
     {
         if (!Consts.effectLoadLevel2)
         {
-            Vector3 floorPos = new Vector3(door0RotPoint.transform.position.x, door0RotPoint.transform.position.y, door0RotPoint.transform.position.z);
-            door0door.transform.RotateAround(floorPos, door0door.transform.forward, door0OpenSpeed * Time.deltaTime);
+            Vector3 rotPoint = new Vector3(door0RotPoint.transform.position.x, door0RotPoint.transform.position.y, door0RotPoint.transform.position.z);
+            door0door.transform.RotateAround(rotPoint, door0door.transform.forward, door0OpenSpeed * Time.deltaTime);
             // Closed once the angle has wrapped past 0 into 0..120 (360 - maxOpen, the turn made
             // while opening); the angle it starts from, just under maxOpen, lies outside that span.
             if (door0door.transform.localEulerAngles.y >= minOpen && door0door.transform.localEulerAngles.y < 360f - maxOpen)

@@ -112,8 +112,8 @@ public class ElectricityPanelScript : MonoBehaviour
 
     void openPanel()
     {
-        Vector3 floorPos = new Vector3(panelRotPoint.transform.position.x, panelRotPoint.transform.position.y, panelRotPoint.transform.position.z);
-        panelDoorUp.transform.RotateAround(floorPos, panelDoorUp.transform.forward, -panelOpenSpeed * Time.deltaTime);
+        Vector3 rotPoint = new Vector3(panelRotPoint.transform.position.x, panelRotPoint.transform.position.y, panelRotPoint.transform.position.z);
+        panelDoorUp.transform.RotateAround(rotPoint, panelDoorUp.transform.forward, -panelOpenSpeed * Time.deltaTime);
         if (panelDoorUp.transform.localEulerAngles.y < maxOpen)
         {
             panelDoorUpOpened = true;
@@ -123,8 +123,8 @@ public class ElectricityPanelScript : MonoBehaviour
 
     void rotateLever()
     {
-        Vector3 floorPos = new Vector3(leverRotPoint.transform.position.x, leverRotPoint.transform.position.y, leverRotPoint.transform.position.z);
-        lever.transform.RotateAround(floorPos, lever.transform.right, -leverRotSpeed * Time.deltaTime);
+        Vector3 rotPoint = new Vector3(leverRotPoint.transform.position.x, leverRotPoint.transform.position.y, leverRotPoint.transform.position.z);
+        lever.transform.RotateAround(rotPoint, lever.transform.right, -leverRotSpeed * Time.deltaTime);
         if (lever.transform.localEulerAngles.x < maxRotate)
         {
             leverRotating = false;
@@ -158,8 +158,8 @@ public class ElectricityPanelScript : MonoBehaviour
 
     void closePanel()
     {
-        Vector3 floorPos = new Vector3(panelRotPoint.transform.position.x, panelRotPoint.transform.position.y, panelRotPoint.transform.position.z);
-        panelDoorUp.transform.RotateAround(floorPos, panelDoorUp.transform.forward, panelOpenSpeed * Time.deltaTime);
+        Vector3 rotPoint = new Vector3(panelRotPoint.transform.position.x, panelRotPoint.transform.position.y, panelRotPoint.transform.position.z);
+        panelDoorUp.transform.RotateAround(rotPoint, panelDoorUp.transform.forward, panelOpenSpeed * Time.deltaTime);
         // Closed once the angle has wrapped past 0 into 0..130 (360 - maxOpen, the turn made while
         // opening); the angle it starts from, just under maxOpen, lies outside that span.
         if (panelDoorUp.transform.localEulerAngles.y >= minOpen && panelDoorUp.transform.localEulerAngles.y < 360f - maxOpen)
