@@ -7,7 +7,7 @@ public class RotatingChairScript : MonoBehaviour {
 	float rotTimeStart;
 	bool rotTimeTaken = false;
 	Color origLightColor;
-	float rotSpeedSlow = 1f;
+	float rotSpeed = 1f;
 	float rotSpeedFast = 5000f;
 	float incFactor = 200f;
 	float rotTimeStop = 10f;
@@ -51,15 +51,15 @@ public class RotatingChairScript : MonoBehaviour {
 		// Speeds up by 200 degrees/s each second for 5 s, capped at 5000, then slows at the same
 		// rate.
 		if (Time.time - rotTimeStart < (rotTimeStop / 2)) { // fast rotation
-			if (rotSpeedSlow < rotSpeedFast) {
-				rotSpeedSlow += Time.deltaTime * incFactor;
+			if (rotSpeed < rotSpeedFast) {
+				rotSpeed += Time.deltaTime * incFactor;
 			} else {
-				rotSpeedSlow = rotSpeedFast;
+				rotSpeed = rotSpeedFast;
 			}
-			transform.Rotate (-rotSpeedSlow * Vector3.forward * Time.deltaTime, Space.Self);
+			transform.Rotate (-rotSpeed * Vector3.forward * Time.deltaTime, Space.Self);
 		} else { // slowering down
-			rotSpeedSlow -= Time.deltaTime * incFactor;
-			transform.Rotate (-rotSpeedSlow * Vector3.forward * Time.deltaTime, Space.Self);
+			rotSpeed -= Time.deltaTime * incFactor;
+			transform.Rotate (-rotSpeed * Vector3.forward * Time.deltaTime, Space.Self);
 		}
 	}
 
