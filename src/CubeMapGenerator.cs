@@ -9,7 +9,7 @@ public class CubeMapGenerator : MonoBehaviour
 {
 	public Camera cubeMapMakerCamera;
 	private Camera mainCamera;
-	private Quaternion cubeMapCameraOrgiRot;
+	private Quaternion cubeMapCameraOrigRot;
 	private bool takingCubeMap = false; 
 	private bool cubeMapStarted = false; // from c until reset, through the waits that clear takingCubeMap
 
@@ -25,7 +25,7 @@ public class CubeMapGenerator : MonoBehaviour
 	void Start ()
 	{
 		// Saved so reset can return the capture camera to its starting orientation.
-		cubeMapCameraOrgiRot = cubeMapMakerCamera.transform.rotation; // for camera reset
+		cubeMapCameraOrigRot = cubeMapMakerCamera.transform.rotation; // for camera reset
 		cubeMapMakerCamera.gameObject.SetActive (false);
 		mainCamera = Camera.main;
 	}
@@ -132,7 +132,7 @@ public class CubeMapGenerator : MonoBehaviour
 		screen4Taken = false;
 		screen5Taken = false;
 		screen6Taken = false;
-		cubeMapMakerCamera.transform.rotation = cubeMapCameraOrgiRot;
+		cubeMapMakerCamera.transform.rotation = cubeMapCameraOrigRot;
 	}
 
 	/// <summary>
